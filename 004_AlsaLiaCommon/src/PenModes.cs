@@ -1,0 +1,17 @@
+namespace AlsaLia.Common
+{
+    /// <summary>
+    /// Modes the pen input can be in; None means no mode is active.
+    /// </summary>
+    public enum PenModes
+    {
+        None,
+        Ink,
+        Select,
+        Erase,
+        Gesture,
+        Dragging,
+        Move,
+        Mouse,
+    }
+}

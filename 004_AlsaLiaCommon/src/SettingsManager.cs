@@ -1,0 +1,177 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using System.Xml;
+using System.Xml.Serialization;
+
+namespace AlsaLia.Common
+{
+    public class SettingsChangedEventArgs : EventArgs
+    {
+        public Guid SettingId { get; set; }
+    }
+
+    /// <summary>
+    /// Keeps live settings objects and their serialized XML side by side, keyed by the same Guid,
+    /// all under SyncLock.
+    /// </summary>
+    public static class SettingsManager
+    {
+        #region Variables
+
+        private static readonly object SyncLock = new object();
+        private static readonly Dictionary<Guid, string> XmlSettingsStore = new Dictionary<Guid, string>();
+        private static List<Type> settingsFormTypes = new List<Type>();
+        private static Dictionary<Guid, BaseSettings> settingsStore = new Dictionary<Guid, BaseSettings>();
+        private static bool loadingSettings;
+        private static string xmlFilePath;
+
+        #endregion
+
+        #region Events
+
+        public static event EventHandler<SettingsChangedEventArgs> SettingsChanged = delegate { };
+
+        #endregion
+
+        #region Properties
+
+        private static Dictionary<Guid, BaseSettings> SettingsStore
+        {
+            get { return settingsStore; }
+        }
+
+        #endregion
+
+        #region Public Methods
+
+        /// <summary>
+        /// Returns the cached instance, else deserializes stored XML, else builds one with the
+        /// type's parameterless constructor.
+        /// </summary>
+        public static BaseSettings GetSettings(Type t, Guid g)
+        {
+            lock (SyncLock)
+            {
+                if (SettingsStore.ContainsKey(g))
+                {
+                    return SettingsStore[g];
+                }
+                if (!XmlSettingsStore.ContainsKey(g))
+                {
+                    // The type needs a public parameterless constructor, or ctor is null and the
+                    // invoke throws.
+                    ConstructorInfo ctor = t.GetConstructor(new Type[0]);
+                    BaseSettings settings = ctor.Invoke(new Object[0]) as BaseSettings;
+                    SettingsStore[g] = settings;
+                    return settings;
+                }
+                else
+                {
+                    // SaveXml returns early while this flag is set, so setters firing during
+                    // deserialization don't write a half-loaded store.
+                    loadingSettings = true;
+                    XmlSerializer Xml = new XmlSerializer(t);
+                    BaseSettings retSettings = Xml.Deserialize(new StringReader(XmlSettingsStore[g])) as BaseSettings;
+                    SettingsStore[g] = retSettings;
+                    loadingSettings = false;
+                    return retSettings;
+                }
+            }
+        }
+
+        /// <summary>
+        /// The path is remembered even when the file is missing, so a later SaveXml creates it
+        /// there.
+        /// </summary>
+        public static void LoadXml(string p)
+        {
+            lock (SyncLock)
+            {
+                xmlFilePath = p;
+                if (File.Exists(p))
+                {
+                    XmlDocument xmlDoc = new XmlDocument();
+                    // A null resolver stops the document from fetching external DTDs or entities.
+                    xmlDoc.XmlResolver = null;
+                    xmlDoc.Load(p);
+                    XmlNodeList settingsNodes = xmlDoc.SelectNodes("SettingsList/Setting");
+                    if (settingsNodes != null)
+                        foreach (XmlElement settingsNode in settingsNodes)
+                        {
+                            // A missing or malformed guid attribute makes the Guid constructor
+                            // throw and ends the load.
+                            Guid guid = new Guid(settingsNode.GetAttribute("guid"));
+                            string innerXml = settingsNode.InnerXml;
+                            // Entries already in the store are overwritten but never removed, so
+                            // guids absent from the file survive a reload.
+                            XmlSettingsStore[guid] = innerXml;
+                        }
+                }
+            }
+        }
+
+        public static void ReloadXml()
+        {
+            lock (SyncLock)
+            {
+                LoadXml(xmlFilePath);
+                // Subscribers are notified before the cache is cleared, so their next GetSettings
+                // call still sees the old instance.
+                foreach (var setting in SettingsStore.Keys.Where(setting => SettingsChanged != null))
+                {
+                    SettingsChanged(typeof (SettingsManager), new SettingsChangedEventArgs {SettingId = setting});
+                }
+                SettingsStore.Clear();
+            }
+        }
+
+        public static void SaveXml()
+        {
+            lock (SyncLock)
+            {
+                if (loadingSettings) return;
+                // Live objects are serialized first so the file holds their current state rather
+                // than the last loaded XML.
+                foreach (Guid guid in SettingsStore.Keys)
+                {
+                    BaseSettings settings = SettingsStore[guid];
+                    StringBuilder sb = new StringBuilder(string.Empty);
+                    XmlSerializer Xml = new XmlSerializer(settings.GetType());
+                    XmlWriterSettings settings2 = new XmlWriterSettings();
+                    // Each fragment becomes a Setting element's inner XML, where a declaration is
+                    // not allowed.
+                    settings2.OmitXmlDeclaration = true;
+                    XmlWriter writer = XmlWriter.Create(sb, settings2);
+                    Xml.Serialize(writer, settings);
+                    XmlSettingsStore[guid] = sb.ToString();
+                    writer.Close();
+                }
+
+                //Save to file.
+                XmlDocument xmlDoc = new XmlDocument();
+                XmlElement settingsListNode = xmlDoc.CreateElement("SettingsList");
+                xmlDoc.AppendChild(settingsListNode);
+
+                foreach (Guid guid in XmlSettingsStore.Keys)
+                {
+                    XmlElement settingNode = xmlDoc.CreateElement("Setting");
+                    settingNode.SetAttribute("guid", guid.ToString());
+                    settingNode.InnerXml = XmlSettingsStore[guid];
+                    settingsListNode.AppendChild(settingNode);
+                }
+
+                FileInfo fi = new FileInfo(xmlFilePath);
+                // The folder is created on first save so a fresh install can write its file.
+                if ((fi.Directory != null) && !fi.Directory.Exists) fi.Directory.Create();
+
+                xmlDoc.Save(xmlFilePath);
+            }
+        }
+
+        #endregion
+    }
+}
