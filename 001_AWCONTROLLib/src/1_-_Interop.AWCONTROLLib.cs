@@ -67,6 +67,18 @@ namespace AWCONTROLLib {
     [TypeLibType(TypeLibTypeFlags.FHidden | TypeLibTypeFlags.FDispatchable)]
     public interface _DAWControl {
         
+        [DispId(10)]
+        string Version { [return: MarshalAs(UnmanagedType.BStr)] get; [param: MarshalAs(UnmanagedType.BStr)] set; }
+        
+        [DispId(11)]
+        string AWDirectory { [return: MarshalAs(UnmanagedType.BStr)] get; [param: MarshalAs(UnmanagedType.BStr)] set; }
+        
+        [DispId(12)]
+        string CurrentUser { [return: MarshalAs(UnmanagedType.BStr)] get; [param: MarshalAs(UnmanagedType.BStr)] set; }
+        
+        [DispId(13)]
+        string CurrentProfile { [return: MarshalAs(UnmanagedType.BStr)] get; [param: MarshalAs(UnmanagedType.BStr)] set; }
+        
         [DispId(14)]
         void Register([MarshalAs(UnmanagedType.BStr)] string AgentName);
         
@@ -210,7 +222,55 @@ namespace AWCONTROLLib {
     [ClassInterface(ClassInterfaceType.None)]
     [ComSourceInterfaces("AWCONTROLLib._DAWControlEvents\0\0")]
     [TypeLibType(TypeLibTypeFlags.FCanCreate | TypeLibTypeFlags.FControl)]
-    public class AWControlClass : _DAWControl, AWControl, _DAWControlEvents_Event {
+    public class AWControlClass : _DAWControl {
+        
+        [DispId(10)]
+        public virtual extern string Version {
+            [DispId(10)]
+            [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
+            [return: MarshalAs(UnmanagedType.BStr)]
+            get;
+            [DispId(10)]
+            [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
+            [param: MarshalAs(UnmanagedType.BStr)]
+            set;
+        }
+        
+        [DispId(11)]
+        public virtual extern string AWDirectory {
+            [DispId(11)]
+            [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
+            [return: MarshalAs(UnmanagedType.BStr)]
+            get;
+            [DispId(11)]
+            [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
+            [param: MarshalAs(UnmanagedType.BStr)]
+            set;
+        }
+        
+        [DispId(12)]
+        public virtual extern string CurrentUser {
+            [DispId(12)]
+            [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
+            [return: MarshalAs(UnmanagedType.BStr)]
+            get;
+            [DispId(12)]
+            [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
+            [param: MarshalAs(UnmanagedType.BStr)]
+            set;
+        }
+        
+        [DispId(13)]
+        public virtual extern string CurrentProfile {
+            [DispId(13)]
+            [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
+            [return: MarshalAs(UnmanagedType.BStr)]
+            get;
+            [DispId(13)]
+            [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
+            [param: MarshalAs(UnmanagedType.BStr)]
+            set;
+        }
         
         /// <summary>
         /// Each member here is an extern with MethodCodeType.Runtime, so there is no managed body:

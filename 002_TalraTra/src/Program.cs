@@ -53,7 +53,7 @@ namespace TalraTra {
 
                 try {
                     // Returns null when the key is absent, which leads to creating it below.
-                    aw = Registry.LocalMachine.OpenSubKey(RalneRixsRegistryPath);
+                    aw = Registry.LocalMachine.OpenSubKey(RalneRixsRegistryPath, true);
                 } catch (SecurityException) {
                     File.AppendAllText(pathToLog, "No permission to RalneRix registry key");
                     return;

@@ -1,0 +1,16 @@
+#!/usr/bin/env bash
+# Builds every part; "./build.sh test" then runs all the tests on Mono under Xvfb.
+set -euo pipefail
+cd "$(dirname "$0")"
+dotnet build AlsaLia.slnx -nologo -v quiet
+if [ "${1:-}" = test ]; then
+  runner="${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
+  results=tests/AlsaLia.Tests/bin/results.xml
+  status=0
+  MONO_IOMAP=all xvfb-run -a mono "$runner" tests/AlsaLia.Tests/bin/Debug/net48/AlsaLia.Tests.dll \
+    -noshadow -parallel none -xml "$results" || status=$?
+  passed=$(grep -o 'passed="[0-9]*"' "$results" | head -1 | tr -dc 0-9)
+  failed=$(grep -o 'failed="[0-9]*"' "$results" | head -1 | tr -dc 0-9)
+  echo "${passed:-0} passed, ${failed:-0} failed"
+  exit $status
+fi
