@@ -13,5 +13,13 @@ namespace AlsaLia.Common
         Dragging,
         Move,
         Mouse,
+        Writing,
+        Erasing,
+        Highlighting,
+        Selecting,
+        Editing,
+        Formatting,
+        Ignore,
+        Default,
     }
 }

@@ -8,8 +8,8 @@ using System.Windows.Controls;
 namespace AlsaLia.Controls
 {
     /// <summary>
-    /// A Form subclass with no behaviour of its own. Its constructor leaves the standard Form
-    /// defaults in place.
+    /// A Form subclass with no behaviour of its own. Its constructor sets its title and components
+    /// container through InitializeComponent.
     /// </summary>
     public class GlassWindow : Form
     {
@@ -34,6 +34,7 @@ namespace AlsaLia.Controls
 
         public GlassWindow()
         {
+            InitializeComponent();
         }
     }
 }

@@ -4,12 +4,10 @@ using System.Drawing;
 using System.Windows.Ink;
 using Microsoft.Win32;
 using System.IO;
-using AlsaLia.Common.WPF;
 using AlsaLia.Common.Popup;
 using AlsaLia.WindowsInterop;
 using AlsaLia.Common;
 using AlsaLia.Input;
-using AlsaLia.Common.Unmanaged;
 
 namespace AlsaLia.Controls
 {

@@ -13,8 +13,8 @@ namespace AlsaLia.Common.Stylus
 {
     /// <summary>
     /// Synchronous RealTimeStylus plugin. It buffers raw packets per stylus id from down to up,
-    /// erases hit strokes live in Eraser mode, and on pen up builds a stroke in Pen or Highlighter
-    /// mode.
+    /// erases hit strokes live in Erasing mode, and on pen up builds a stroke in Writing or
+    /// Highlighting mode.
     /// </summary>
     public class InkUpdater : IStylusSyncPlugin
     {
@@ -51,12 +51,12 @@ namespace AlsaLia.Common.Stylus
         }
 
         /// <summary>
-        /// In Eraser mode every incoming packet erases at once, through the inverse of the
+        /// In Erasing mode every incoming packet erases at once, through the inverse of the
         /// renderer's object and view transforms.
         /// </summary>
         public void _Packets(RealTimeStylus sender, PacketsData data)
         {
-            if (this.InkablePanel.PenMode == PenModes.Eraser)
+            if (this.InkablePanel.PenMode == PenModes.Erasing)
             {
                 //*** Get Transforms
                 Matrix objectPen = new Matrix();
@@ -126,7 +126,7 @@ namespace AlsaLia.Common.Stylus
             packets.AddRange(data.GetData());
 
             //*** Analyze the packets for any complete styli
-            if ((this.InkablePanel.PenMode == PenModes.Pen) || (this.InkablePanel.PenMode == PenModes.Highlighter))
+            if ((this.InkablePanel.PenMode == PenModes.Writing) || (this.InkablePanel.PenMode == PenModes.Highlighting))
             {
                 // The boxed ints are unboxed into an int[]. The tablet context's property
                 // description tells CreateStroke how to read them.
@@ -153,7 +153,7 @@ namespace AlsaLia.Common.Stylus
                 stroke.Transform(objectPen);
                 Rectangle VirtualBounds = stroke.GetBoundingBox();
 
-                if (this.InkablePanel.PenMode == PenModes.Pen)
+                if (this.InkablePanel.PenMode == PenModes.Writing)
                 {
                     // A tiny stroke counts as a dot. Example: with MinimumStrokeSize 10, a 6 x 8
                     // stroke (sum 14 < 20) qualifies.
@@ -179,7 +179,7 @@ namespace AlsaLia.Common.Stylus
                         this.InkablePanel.LastStroke = stroke;
                     }
                 }
-                else if (this.InkablePanel.PenMode == PenModes.Highlighter)
+                else if (this.InkablePanel.PenMode == PenModes.Highlighting)
                 {
                     // Highlighter strokes are never kept; only their bounds are recorded.
                     this.InkablePanel.LastStroke = null;
