@@ -1,0 +1,53 @@
+/* Stand-in for the Windows user32 library: the functions 005 imports. There is no Windows window
+   manager or compositor here, so window calls succeed and do nothing; window longs are kept in a
+   table per window and index. */
+#include <stdint.h>
+#include <stdlib.h>
+
+typedef struct { void *hwnd; int index; int32_t value; } window_long;
+
+static window_long *longs;
+static size_t longs_count, longs_size;
+
+static window_long *find_long(void *hwnd, int index, int create)
+{
+    for (size_t i = 0; i < longs_count; i++)
+        if (longs[i].hwnd == hwnd && longs[i].index == index) return &longs[i];
+    if (!create) return NULL;
+    if (longs_count == longs_size) {
+        longs_size = longs_size ? longs_size * 2 : 16;
+        longs = realloc(longs, longs_size * sizeof *longs);
+    }
+    longs[longs_count] = (window_long){ hwnd, index, 0 };
+    return &longs[longs_count++];
+}
+
+int32_t GetWindowLongW(void *hwnd, int index)
+{
+    window_long *l = find_long(hwnd, index, 0);
+    return l ? l->value : 0;
+}
+
+int32_t SetWindowLongW(void *hwnd, int index, int32_t value)
+{
+    window_long *l = find_long(hwnd, index, 1);
+    int32_t previous = l->value;
+    l->value = value;
+    return previous;
+}
+
+void *SetParent(void *child, void *parent) { (void)child; (void)parent; return NULL; }
+void *GetDC(void *hwnd) { (void)hwnd; return (void *)1; }
+int ReleaseDC(void *hwnd, void *hdc) { (void)hwnd; (void)hdc; return 1; }
+int SetWindowPos(void *hwnd, void *after, int x, int y, int cx, int cy, int flags)
+{
+    (void)hwnd; (void)after; (void)x; (void)y; (void)cx; (void)cy; (void)flags;
+    return 1;
+}
+int UpdateLayeredWindow(void *hwnd, void *dst, void *pt, void *size, void *src, void *srcpt, int key, void *blend, int flags)
+{
+    (void)hwnd; (void)dst; (void)pt; (void)size; (void)src; (void)srcpt; (void)key; (void)blend; (void)flags;
+    return 1;
+}
+int ReleaseCapture(void) { return 1; }
+int SendMessage(void *hwnd, int msg, int wparam, int lparam) { (void)hwnd; (void)msg; (void)wparam; (void)lparam; return 0; }
