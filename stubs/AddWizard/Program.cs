@@ -14,10 +14,14 @@ namespace AddWizard
         {
             string[] parts = string.Join(" ", args).Split(new[] { '_' }, 3);
             if (parts.Length < 3) return 1;
-            string[] ini = File.ReadAllLines(parts[2]);
+            string userPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "ActiveWords");
+            // The icon joins the ini name to its user folder with a backslash, which Mono's
+            // argument splitting drops as an escape: put the separator back.
+            string iniPath = parts[2];
+            if (!File.Exists(iniPath) && iniPath.StartsWith(userPath)) iniPath = Path.Combine(userPath, iniPath.Substring(userPath.Length));
+            string[] ini = File.ReadAllLines(iniPath);
             Func<string, string> value = key => ini.Where(l => l.StartsWith(key + "=")).Select(l => l.Substring(key.Length + 1)).FirstOrDefault() ?? "";
             string action = File.ReadAllText(value("ActionPath"));
-            string userPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "ActiveWords");
             Directory.CreateDirectory(userPath);
             File.AppendAllText(Path.Combine(userPath, "AddWizard.log"), string.Format("{0}\t{1}\t{2}{3}", parts[1], value("Description"), action, Environment.NewLine));
             return 0;

@@ -170,14 +170,24 @@ namespace Microsoft.Ink
         }
 
         /// <summary>
-        /// Strokes with at least percentIntersect percent of their points inside the rectangle.
+        /// Strokes with at least percentIntersect percent of their length inside the rectangle,
+        /// measured on points sampled along each segment.
         /// </summary>
         public Strokes HitTest(Rectangle rect, float percentIntersect)
         {
             return new Strokes(strokes.FindAll(s =>
             {
-                int inside = Array.FindAll(s.Points, p => rect.Contains(p)).Length;
-                return inside > 0 && inside * 100f / s.Points.Length >= percentIntersect;
+                int inside = 0, total = 0;
+                for (int i = 0; i < s.Points.Length; i++)
+                {
+                    Point a = s.Points[i], b = s.Points[Math.Min(i + 1, s.Points.Length - 1)];
+                    int steps = Math.Max(1, (int)(Math.Sqrt((double)(b.X - a.X) * (b.X - a.X) + (double)(b.Y - a.Y) * (b.Y - a.Y)) / 10));
+                    for (int k = 0; k < steps; k++, total++)
+                    {
+                        if (rect.Contains(a.X + (b.X - a.X) * k / steps, a.Y + (b.Y - a.Y) * k / steps)) inside++;
+                    }
+                }
+                return inside > 0 && inside * 100f / total >= percentIntersect;
             }));
         }
 
