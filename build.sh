@@ -12,7 +12,8 @@ if [ "${1:-}" = test ]; then
   runner="${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
   results=tests/AlsaLia.Tests/bin/results.xml
   status=0
-  MONO_IOMAP=all xvfb-run -a mono "$runner" tests/AlsaLia.Tests/bin/Debug/net48/AlsaLia.Tests.dll \
+  # No XIM: Mono crashes in libX11 on the key events SendKeys makes.
+  MONO_IOMAP=all MONO_WINFORMS_XIM_STYLE=disabled xvfb-run -a mono "$runner" tests/AlsaLia.Tests/bin/Debug/net48/AlsaLia.Tests.dll \
     -noshadow -parallel none -xml "$results" || status=$?
   passed=$(grep -o 'passed="[0-9]*"' "$results" | head -1 | tr -dc 0-9)
   failed=$(grep -o 'failed="[0-9]*"' "$results" | head -1 | tr -dc 0-9)
