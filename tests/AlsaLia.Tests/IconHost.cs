@@ -1,8 +1,13 @@
 using System;
+using System.Diagnostics;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
+using System.Runtime.InteropServices;
+using System.Text;
 using System.Windows.Forms;
+using System.Xml;
+using System.Xml.Serialization;
 using AlsaLia.Common;
 using AlsaLia.Controls;
 
@@ -18,6 +23,36 @@ namespace AlsaLia.Tests
             Message m = Message.Create(Handle, msg, wParam, lParam);
             WndProc(ref m);
             return m.Result;
+        }
+
+        public IntPtr SendCopyData(string text)
+        {
+            var cds = new CopyDataStruct { lpData = Marshal.StringToHGlobalUni(text), cbData = (text.Length + 1) * 2 };
+            IntPtr block = Marshal.AllocHGlobal(Marshal.SizeOf(cds));
+            try
+            {
+                Marshal.StructureToPtr(cds, block, false);
+                return Send(0x004A, IntPtr.Zero, block);
+            }
+            finally
+            {
+                Marshal.FreeHGlobal(block);
+                Marshal.FreeHGlobal(cds.lpData);
+            }
+        }
+
+        public IntPtr SendRect(int msg, Rectangle r)
+        {
+            IntPtr block = Marshal.AllocHGlobal(16);
+            try
+            {
+                Marshal.StructureToPtr(new AlsaLia.WindowsInterop.RECT { Left = r.Left, Top = r.Top, Right = r.Right, Bottom = r.Bottom }, block, false);
+                return Send(msg, IntPtr.Zero, block);
+            }
+            finally
+            {
+                Marshal.FreeHGlobal(block);
+            }
         }
 
         public void Mouse(string what, MouseEventArgs e = null)
@@ -40,13 +75,27 @@ namespace AlsaLia.Tests
         public TestIcon Icon;
         readonly string oldConfig = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
 
-        public IconHost(Action<string> prepareUserFolder = null)
+        public const string IconSettingsGuid = "c3ce6de6-34f9-4469-862b-c04bdd2cdced";
+
+        /// <summary>
+        /// The store starts from a file holding default icon settings, changed by configure.
+        /// </summary>
+        public IconHost(Action<StylusTriggeredIconSettings> configure = null, Action<string> prepareUserFolder = null)
         {
             Directory.CreateDirectory(Dir);
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Dir);
             Directory.CreateDirectory(StylusTriggeredIcon.GetUserPath());
             if (prepareUserFolder != null) prepareUserFolder(StylusTriggeredIcon.GetUserPath());
             SettingsFile = Path.Combine(Dir, "Settings.xml");
+            SettingsManager.LoadXml(SettingsFile);
+            var settings = new StylusTriggeredIconSettings();
+            if (configure != null) configure(settings);
+            var xml = new StringBuilder();
+            using (XmlWriter writer = XmlWriter.Create(xml, new XmlWriterSettings { OmitXmlDeclaration = true }))
+            {
+                new XmlSerializer(typeof(StylusTriggeredIconSettings)).Serialize(writer, settings);
+            }
+            File.WriteAllText(SettingsFile, "<SettingsList><Setting guid=\"" + IconSettingsGuid + "\">" + xml + "</Setting></SettingsList>");
             SettingsManager.LoadXml(SettingsFile);
             SettingsManager.ReloadXml();
             Icon = new TestIcon
@@ -65,6 +114,22 @@ namespace AlsaLia.Tests
             var bitmap = new Bitmap(width, height, PixelFormat.Format32bppArgb);
             using (Graphics g = Graphics.FromImage(bitmap)) g.Clear(Color.SteelBlue);
             return bitmap;
+        }
+
+        public static void Pump(int milliseconds)
+        {
+            var watch = Stopwatch.StartNew();
+            do
+            {
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(10);
+            } while (watch.ElapsedMilliseconds < milliseconds);
+        }
+
+        public void Show()
+        {
+            Icon.Show();
+            Pump(150);
         }
 
         public void Dispose()

@@ -1723,8 +1723,8 @@ namespace AlsaLia.Controls
         }
 
         /// <summary>
-        /// Handles the window messages the icon depends on. Only WM_APP_IS_ACTIONPAD_OPEN returns
-        /// early; every other case falls through to base.WndProc.
+        /// Handles the window messages the icon depends on. WM_COPYDATA and WM_APP_IS_ACTIONPAD_OPEN
+        /// return early; every other case falls through to base.WndProc.
         /// </summary>
         protected override void WndProc(ref Message m)
         {
@@ -1790,9 +1790,10 @@ namespace AlsaLia.Controls
                         monitorTextTimer.Stop();
                         monitorTextTimer.Start();
                     }
-                    // A result of 1 tells the sender the data was consumed.
+                    // A result of 1 tells the sender the data was consumed; returning keeps
+                    // base.WndProc from overwriting it.
                     m.Result = new IntPtr(1); // Notify sender that we handled the message
-                    break;
+                    return;
                 // The messages WM_APP_ACTIONPAD_SHOW, WM_APP_ACTIONPAD_HIDE and
                 // WM_APP_IS_ACTIONPAD_OPEN are sent by COM functions
                 // and not by application code.
