@@ -66,37 +66,24 @@ namespace AlsaLia.Tests
             Assert.Equal("Alt: r -> Insert Text: " + new string('x', 40), shortcut.ToString());
         }
 
-        // Only a window manager makes a form active under X, and SendKeys types into the active
-        // form, so this test runs one for its own window. Mono's SendKeys types no '+' or '%' even
-        // escaped; escaping still keeps them from acting as Shift and Alt ("a+b%c" would be "aB").
+        // SendKeys types into the active form, so this test runs a window manager. Mono's SendKeys
+        // types no '+' or '%' even escaped; escaping still keeps them from acting as Shift and Alt
+        // ("a+b%c" would be "aB").
         [Fact]
         public void InsertTextKeepsSpecialCharactersFromActingAsModifiers()
         {
-            using (var windowManager = Process.Start(new ProcessStartInfo("openbox") { UseShellExecute = false }))
+            using (var windowManager = new WindowManager())
             using (var form = new Form())
             {
-                try
-                {
-                    var box = new TextBox();
-                    form.Controls.Add(box);
-                    form.Show();
-                    for (int i = 0; i < 100 && Form.ActiveForm != form; i++)
-                    {
-                        Thread.Sleep(50);
-                        form.Activate();
-                        Application.DoEvents();
-                    }
-                    Assert.Same(form, Form.ActiveForm);
-                    box.Focus();
+                var box = new TextBox();
+                form.Controls.Add(box);
+                form.Show();
+                Assert.True(windowManager.Activate(form));
+                box.Focus();
 
-                    new KeyboardShortcut { ShortcutType = ShortcutType.InsertText, Text = "a+b%c" }.Execute();
+                new KeyboardShortcut { ShortcutType = ShortcutType.InsertText, Text = "a+b%c" }.Execute();
 
-                    Assert.Equal("abc", box.Text);
-                }
-                finally
-                {
-                    windowManager.Kill();
-                }
+                Assert.Equal("abc", box.Text);
             }
         }
 

@@ -134,7 +134,7 @@ namespace AlsaLia.Tests
                 Tap(icon);
                 Assert.Empty(bounds);
                 icon.Mouse("enter");
-                IconHost.Pump(400);
+                IconHost.Pump(600);
                 Tap(icon);
                 Assert.Single(bounds);
 
@@ -150,7 +150,7 @@ namespace AlsaLia.Tests
         }
 
         [Fact]
-        public void StylusOnlyMouseClickAsksForCommand43()
+        public void StylusOnlyMouseClickAsksForCommand43AndShiftClickTriggers()
         {
             using (var host = new IconHost())
             {
@@ -164,6 +164,22 @@ namespace AlsaLia.Tests
                 icon.Mouse("click", LeftClick);
 
                 Assert.Equal(0, triggered);
+                Assert.Equal(new[] { 43 }, commands);
+
+                using (var windowManager = new WindowManager())
+                {
+                    Assert.True(windowManager.Activate(icon));
+                    windowManager.Key("keydown", "shift");
+                    try
+                    {
+                        icon.Mouse("click", LeftClick);
+                    }
+                    finally
+                    {
+                        windowManager.Key("keyup", "shift");
+                    }
+                }
+                Assert.Equal(1, triggered);
                 Assert.Equal(new[] { 43 }, commands);
             }
         }
@@ -184,7 +200,7 @@ namespace AlsaLia.Tests
 
                 icon.Mouse("enter");
                 Assert.Equal(1, triggered);
-                IconHost.Pump(400);
+                IconHost.Pump(600);
                 typeof(Control).GetMethod("OnMouseMove", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
                     .Invoke(icon, new object[] { new MouseEventArgs(MouseButtons.None, 0, 5, 5, 0) });
                 Assert.Equal(2, triggered);

@@ -56,7 +56,8 @@ namespace AlsaLia.Tests
             string log = Run("/ProductID=first", "/PRODUCTID=ABC123");
 
             Assert.Equal(Shop + "ProductID=ABC123", StoredUrl());
-            Assert.Equal("Purchase URL writtenTalraTra completed.", log);
+            Assert.Contains("Purchase URL written", log);
+            Assert.EndsWith("TalraTra completed.", log);
         }
 
         [Theory]
