@@ -246,7 +246,10 @@ namespace Microsoft.StylusInput
             get { return DataInterestMask.StylusDown | DataInterestMask.Packets | DataInterestMask.StylusUp; }
         }
 
-        void Draw(StylusDataBase data, bool down)
+        /// <summary>
+        /// Draws each packet as a line from the stylus's last point, or as a dot when it has none.
+        /// </summary>
+        void Draw(StylusDataBase data)
         {
             if (!control.IsHandleCreated) return;
             using (Graphics g = control.CreateGraphics())
@@ -258,15 +261,19 @@ namespace Microsoft.StylusInput
                     Point[] pts = { new Point(data[i], data[i + 1]) };
                     renderer.InkSpaceToPixel(g, ref pts);
                     Point from;
-                    Renderer.DrawPoints(g, pen, down || !last.TryGetValue(data.Stylus.Id, out from) ? pts : new[] { from, pts[0] });
+                    Renderer.DrawPoints(g, pen, last.TryGetValue(data.Stylus.Id, out from) ? new[] { from, pts[0] } : pts);
                     last[data.Stylus.Id] = pts[0];
-                    down = false;
                 }
             }
         }
 
-        public void StylusDown(RealTimeStylus sender, StylusDownData data) { Draw(data, true); }
-        public void Packets(RealTimeStylus sender, PacketsData data) { Draw(data, false); }
+        public void StylusDown(RealTimeStylus sender, StylusDownData data)
+        {
+            last.Remove(data.Stylus.Id);
+            Draw(data);
+        }
+
+        public void Packets(RealTimeStylus sender, PacketsData data) { Draw(data); }
         public void StylusUp(RealTimeStylus sender, StylusUpData data) { last.Remove(data.Stylus.Id); }
         public void InAirPackets(RealTimeStylus sender, InAirPacketsData data) { }
         public void StylusInRange(RealTimeStylus sender, StylusInRangeData data) { }
