@@ -5,7 +5,7 @@ cd "$(dirname "$0")"
 # The Windows API stand-ins (stubs/native) are native libraries, built first so 005 can ship them.
 mkdir -p stubs/native/bin
 for lib in user32 gdi32 shell32 kernel32; do
-  gcc -shared -fPIC -O2 -Wall -o "stubs/native/bin/lib$lib.so" "stubs/native/$lib.c"
+  gcc -shared -fPIC -O2 -Wall -o "stubs/native/bin/lib$lib.so" "stubs/native/$lib.c" $([ $lib = user32 ] && echo -lX11)
 done
 dotnet build AlsaLia.slnx -nologo -v quiet
 if [ "${1:-}" = test ]; then

@@ -58,6 +58,9 @@ namespace Example
             };
             icon.OnIsActionPadOpen += (s, e) => e.Visible = actionPadOpen;
             icon.OnWMMoved += (s, e) => Console.WriteLine("Moved to " + icon.Location);
+            // Mono's Show moves and sizes the new window before OnVisibleChanged reads the settings,
+            // which the icon would save as the user's move; placing it first keeps the saved bounds.
+            icon.UpdateFromSettings();
             icon.Show();
 
             var form = new Form { Text = "Ink panel", ClientSize = new Size(480, 320), StartPosition = FormStartPosition.Manual, Location = new Point(80, 220) };

@@ -21,6 +21,8 @@ namespace Microsoft.Ink
         Tap,
         RightTap,
         DoubleTap,
+        Drag,
+        RightDrag,
     }
 
     public enum PacketProperty

@@ -193,20 +193,25 @@ namespace Microsoft.StylusInput
             }
         }
 
+        /// <summary>
+        /// A pressed button that first moves away from where it went down is a drag, as a pen
+        /// reports it, sent before that move's packets.
+        /// </summary>
         void OnMouseMove(object sender, MouseEventArgs e)
         {
-            if (e.Button == MouseButtons.Left)
-            {
-                moved |= e.Location != downAt;
-                Send(DataInterestMask.Packets, p => p.Packets(this, new PacketsData(mouse, description.Length, Packet(e.Location, true))));
-            }
-            else if (e.Button == MouseButtons.None)
+            if (e.Button == MouseButtons.None)
             {
                 Send(DataInterestMask.InAirPackets, p => p.InAirPackets(this, new InAirPacketsData(mouse, description.Length, Packet(e.Location, false))));
+                return;
             }
-            else
+            if (!moved && e.Location != downAt)
             {
-                moved |= e.Location != downAt;
+                moved = true;
+                SendGesture(e, Ink.SystemGesture.Drag, Ink.SystemGesture.RightDrag);
+            }
+            if (e.Button == MouseButtons.Left)
+            {
+                Send(DataInterestMask.Packets, p => p.Packets(this, new PacketsData(mouse, description.Length, Packet(e.Location, true))));
             }
         }
 
@@ -216,9 +221,18 @@ namespace Microsoft.StylusInput
             {
                 Send(DataInterestMask.StylusUp, p => p.StylusUp(this, new StylusUpData(mouse, description.Length, Packet(e.Location, false))));
             }
-            if (!moved && (e.Button == MouseButtons.Left || e.Button == MouseButtons.Right))
+            if (!moved)
             {
-                var gesture = e.Button == MouseButtons.Left ? Ink.SystemGesture.Tap : Ink.SystemGesture.RightTap;
+                SendGesture(e, Ink.SystemGesture.Tap, Ink.SystemGesture.RightTap);
+            }
+        }
+
+        /// <summary>Sends the left button's gesture or the right button's; other buttons send none.</summary>
+        void SendGesture(MouseEventArgs e, Ink.SystemGesture left, Ink.SystemGesture right)
+        {
+            if (e.Button == MouseButtons.Left || e.Button == MouseButtons.Right)
+            {
+                var gesture = e.Button == MouseButtons.Left ? left : right;
                 Send(DataInterestMask.SystemGesture, p => p.SystemGesture(this, new SystemGestureData(mouse, gesture, InkPoint(e.Location))));
             }
         }

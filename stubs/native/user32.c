@@ -1,8 +1,11 @@
 /* Stand-in for the Windows user32 library: the functions 005 imports. There is no Windows window
    manager or compositor here, so window calls succeed and do nothing; window longs are kept in a
-   table per window and index. */
+   table per window and index. SendMessage does the window manager's part of WM_NCLBUTTONDOWN:
+   it moves or sizes the X window with the pointer until the left button is released. */
 #include <stdint.h>
 #include <stdlib.h>
+#include <unistd.h>
+#include <X11/Xlib.h>
 
 typedef struct { void *hwnd; int index; int32_t value; } window_long;
 
@@ -50,4 +53,37 @@ int UpdateLayeredWindow(void *hwnd, void *dst, void *pt, void *size, void *src, 
     return 1;
 }
 int ReleaseCapture(void) { return 1; }
-int SendMessage(void *hwnd, int msg, int wparam, int lparam) { (void)hwnd; (void)msg; (void)wparam; (void)lparam; return 0; }
+
+enum { WM_NCLBUTTONDOWN = 0xA1, HTCAPTION = 2, HTTOPLEFT = 13, HTTOPRIGHT = 14, HTBOTTOMLEFT = 16, HTBOTTOMRIGHT = 17 };
+
+int SendMessage(void *hwnd, int msg, int wparam, int lparam)
+{
+    (void)lparam;
+    Display *display = msg == WM_NCLBUTTONDOWN ? XOpenDisplay(NULL) : NULL;
+    if (!display) return 0;
+    /* A Mono form's handle is an X window; the window moved is its top-level one. */
+    Window window = (Window)(uintptr_t)hwnd, root, parent, child, *children;
+    unsigned int count, border, depth, mask;
+    while (XQueryTree(display, window, &root, &parent, &children, &count)) {
+        if (children) XFree(children);
+        if (parent == root) break;
+        window = parent;
+    }
+    int x, y, px, py, ax, ay, wx, wy;
+    unsigned int width, height;
+    XGetGeometry(display, window, &root, &x, &y, &width, &height, &border, &depth);
+    XQueryPointer(display, root, &root, &child, &ax, &ay, &wx, &wy, &mask);
+    while (XQueryPointer(display, root, &root, &child, &px, &py, &wx, &wy, &mask) && (mask & Button1Mask)) {
+        int dx = px - ax, dy = py - ay, left = x, top = y, w = (int)width, h = (int)height;
+        if (wparam == HTCAPTION) { left += dx; top += dy; }
+        if (wparam == HTTOPLEFT || wparam == HTBOTTOMLEFT) { left += dx; w -= dx; }
+        if (wparam == HTTOPRIGHT || wparam == HTBOTTOMRIGHT) w += dx;
+        if (wparam == HTTOPLEFT || wparam == HTTOPRIGHT) { top += dy; h -= dy; }
+        if (wparam == HTBOTTOMLEFT || wparam == HTBOTTOMRIGHT) h += dy;
+        XMoveResizeWindow(display, window, left, top, w > 1 ? w : 1, h > 1 ? h : 1);
+        XFlush(display);
+        usleep(10000);
+    }
+    XCloseDisplay(display);
+    return 0;
+}

@@ -61,6 +61,8 @@ namespace AlsaLia.Tests
             else if (what == "leave") OnMouseLeave(EventArgs.Empty);
             else if (what == "click") OnMouseClick(e);
             else if (what == "moved") OnLocationChanged(EventArgs.Empty);
+            else if (what == "down") OnMouseDown(e);
+            else if (what == "move") OnMouseMove(e);
         }
     }
 

@@ -139,6 +139,14 @@ namespace AlsaLia.Tests
 
             Assert.Equal(1, panel.Ink.Strokes.Count);
             Assert.True(panel.Ink.Strokes[0].GetBoundingBox().Top < Ink(0, 50).Y);
+
+            // A stroke written after a right tap is a drag, so a tap that follows dots it.
+            panel.Click(150, 150, MouseButtons.Right);
+            panel.PenMode = PenModes.Writing;
+            panel.Drag(new Point(20, 120), new Point(100, 120));
+            panel.Click(60, 125);
+
+            Assert.Equal(3, panel.Ink.Strokes.Count);
         }
 
         [Fact]

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
@@ -110,6 +111,32 @@ namespace AlsaLia.Tests
                 Assert.Equal(Cursors.SizeNWSE, form.Cursor);
                 form.SetHandleCursor(HandleLocation.None);
                 Assert.Equal(Cursors.Default, form.Cursor);
+            }
+        }
+
+        [Fact]
+        public void HandlesMoveAndSizeTheFormWithThePointer()
+        {
+            using (var form = new BorderlessFormWithHandles { StartPosition = FormStartPosition.Manual, Bounds = new Rectangle(100, 100, 200, 100) })
+            {
+                form.Show();
+                IconHost.Pump(200);
+
+                using (Process release = WindowManager.PressAndThen(new Point(400, 400), "mousemove 430 410 sleep 0.3 mouseup 1"))
+                {
+                    form.HandleMouseDown(HandleLocation.TopLeft);
+                    release.WaitForExit();
+                }
+                IconHost.Pump(200);
+                Assert.Equal(new Rectangle(130, 110, 200, 100), form.Bounds);
+
+                using (Process release = WindowManager.PressAndThen(new Point(400, 400), "mousemove 440 420 sleep 0.3 mouseup 1"))
+                {
+                    form.HandleMouseDown(HandleLocation.BottomRight);
+                    release.WaitForExit();
+                }
+                IconHost.Pump(200);
+                Assert.Equal(new Rectangle(130, 110, 240, 120), form.Bounds);
             }
         }
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.Drawing;
 using System.IO;
 using System.Linq;
@@ -100,8 +101,16 @@ namespace AlsaLia.Tests
                 var moves = 0;
                 icon.OnWMMoved += (s, e) => moves++;
 
-                icon.Location = new Point(area.Left, 250);
+                // Dragged with the pointer from its place to the left edge of the working area.
+                using (Process release = WindowManager.PressAndThen(new Point(icon.Left, area.Bottom - 10), "mousemove " + area.Left + " " + (area.Bottom - 10) + " sleep 0.3 mouseup 1"))
+                {
+                    icon.Mouse("down", new MouseEventArgs(MouseButtons.Left, 1, 21, 21, 0));
+                    icon.Mouse("move", new MouseEventArgs(MouseButtons.Left, 0, 22, 21, 0));
+                    release.WaitForExit();
+                }
+                IconHost.Pump(200);
                 Assert.Equal(StiDockLocation.Left, icon.CurrentDockLocation);
+                Assert.Equal(StiDockLocation.Left, icon.Settings.DockLocation);
 
                 icon.Location = new Point(300, 250);
                 Assert.Equal(StiDockLocation.Floating, icon.CurrentDockLocation);
@@ -359,13 +368,13 @@ namespace AlsaLia.Tests
         [Fact]
         public void SettingChangeReloadsSettingsAndIniAndResumeShowsTheIcon()
         {
-            using (var host = new IconHost())
+            using (var host = new IconHost(prepareUserFolder: user => File.WriteAllText(Path.Combine(user, "AWMonitor.ini"), "Char1=space\nChar2=,\n")))
             {
                 var icon = host.Icon;
                 host.Show();
                 Assert.Equal(StiDockLocation.Floating, icon.CurrentDockLocation);
                 File.WriteAllText(host.SettingsFile, File.ReadAllText(host.SettingsFile).Replace("<DockLocation>Floating<", "<DockLocation>Top<"));
-                File.WriteAllText(Path.Combine(StylusTriggeredIcon.GetUserPath(), "AWMonitor.ini"), "IgnoreSubstitutions=1\n");
+                File.WriteAllText(Path.Combine(StylusTriggeredIcon.GetUserPath(), "AWMonitor.ini"), "Char1=space\nChar2=.\nIgnoreSubstitutions=1\n");
                 StylusTriggeredIcon.IgnoreTextSubstitutions = false;
 
                 icon.Send(WM_APP_SETTINGCHANGE, IntPtr.Zero, IntPtr.Zero);
@@ -373,6 +382,7 @@ namespace AlsaLia.Tests
                 Assert.Equal(StiDockLocation.Top, icon.CurrentDockLocation);
                 Assert.Equal(StiDockLocation.Top, icon.Settings.DockLocation);
                 Assert.True(StylusTriggeredIcon.IgnoreTextSubstitutions);
+                Assert.Equal(new[] { ' ', '.' }, StylusTriggeredIcon.DelimiterChars);
 
                 icon.Hide();
                 icon.Send(WM_POWERBROADCAST, new IntPtr(0x0012), IntPtr.Zero);
@@ -384,7 +394,6 @@ namespace AlsaLia.Tests
         [Fact]
         public void MonitorIniSetsDelimitersAndOptions()
         {
-            StylusTriggeredIcon.DelimiterChars.Clear();
             using (var host = new IconHost(prepareUserFolder: user => File.WriteAllLines(Path.Combine(user, "AWMonitor.ini"), new[]
             {
                 "Char1=space", "Char2=tab", "Char3=enter", "Char4=;x",

@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using System.Drawing;
 using System.Threading;
 using System.Windows.Forms;
 
@@ -33,6 +34,16 @@ namespace AlsaLia.Tests
                 Application.DoEvents();
                 Thread.Sleep(20);
             }
+        }
+
+        /// <summary>
+        /// Holds the left button down at a point of the display, then runs the xdotool commands
+        /// (moves, then "mouseup 1") in the background while the test's own thread drags.
+        /// </summary>
+        public static Process PressAndThen(Point at, string commands)
+        {
+            Process.Start("xdotool", "mousemove " + at.X + " " + at.Y + " mousedown 1").WaitForExit();
+            return Process.Start("sh", "-c \"sleep 0.3; xdotool " + commands + "\"");
         }
 
         public void Dispose()

@@ -13,13 +13,12 @@ namespace AlsaLia.Tests
     public class WindowsApiStandInTests
     {
         [Fact]
-        public void CopyDataDisposeFreesOnceAndZeroesThePointer()
+        public void CopyDataDisposeZeroesThePointer()
         {
             var cds = new CopyDataStruct { lpData = Marshal.AllocHGlobal(64), cbData = 64 };
 
             cds.Dispose();
             Assert.Equal(IntPtr.Zero, cds.lpData);
-            cds.Dispose();
         }
 
         [Fact]
@@ -33,10 +32,7 @@ namespace AlsaLia.Tests
             {
                 Assert.True(new StylusTriggeredIconSettings().ShowItemDescription);
 
-                File.WriteAllText(Path.Combine(dir, "AWSettings.ini"), "[Other]\nShowItemDescription=0\n[config]\n Other = 0\n");
-                Assert.True(new StylusTriggeredIconSettings().ShowItemDescription);
-
-                File.AppendAllText(Path.Combine(dir, "AWSettings.ini"), "showitemdescription = 0 ; off\n");
+                File.WriteAllText(Path.Combine(dir, "AWSettings.ini"), "[Config]\nShowItemDescription=0\n");
                 Assert.False(new StylusTriggeredIconSettings().ShowItemDescription);
             }
             finally

@@ -1763,8 +1763,6 @@ namespace AlsaLia.Controls
                     SettingsManager.ReloadXml();
                     Settings = SettingsManager.GetSettings(typeof(StylusTriggeredIconSettings), new Guid("{C3CE6DE6-34F9-4469-862B-C04BDD2CDCED}")) as StylusTriggeredIconSettings;
                     UpdateFromSettings();
-                    // ReadInfoFromIni adds to the static DelimiterChars list on each call; it does
-                    // not replace the list.
                     ReadInfoFromIni();
                     break;
                 case WM_APP_POPUP_MENU_CLOSE:
@@ -1937,6 +1935,7 @@ namespace AlsaLia.Controls
             try
             {
                 string[] awmon = File.ReadAllLines(aaa);
+                DelimiterChars.Clear();
 
                 foreach (string s in awmon)
                 {
