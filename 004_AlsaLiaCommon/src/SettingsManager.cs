@@ -72,13 +72,20 @@ namespace AlsaLia.Common
                 else
                 {
                     // SaveXml returns early while this flag is set, so setters firing during
-                    // deserialization don't write a half-loaded store.
+                    // deserialization don't write a half-loaded store. It is cleared even when
+                    // the stored XML fails to deserialize.
                     loadingSettings = true;
-                    XmlSerializer Xml = new XmlSerializer(t);
-                    BaseSettings retSettings = Xml.Deserialize(new StringReader(XmlSettingsStore[g])) as BaseSettings;
-                    SettingsStore[g] = retSettings;
-                    loadingSettings = false;
-                    return retSettings;
+                    try
+                    {
+                        XmlSerializer Xml = new XmlSerializer(t);
+                        BaseSettings retSettings = Xml.Deserialize(new StringReader(XmlSettingsStore[g])) as BaseSettings;
+                        SettingsStore[g] = retSettings;
+                        return retSettings;
+                    }
+                    finally
+                    {
+                        loadingSettings = false;
+                    }
                 }
             }
         }
@@ -119,13 +126,14 @@ namespace AlsaLia.Common
             lock (SyncLock)
             {
                 LoadXml(xmlFilePath);
-                // Subscribers are notified before the cache is cleared, so their next GetSettings
-                // call still sees the old instance.
-                foreach (var setting in SettingsStore.Keys.Where(setting => SettingsChanged != null))
+                // The cache is cleared before subscribers are notified, so their next GetSettings
+                // call sees the reloaded values.
+                List<Guid> settingIds = SettingsStore.Keys.ToList();
+                SettingsStore.Clear();
+                foreach (var setting in settingIds.Where(setting => SettingsChanged != null))
                 {
                     SettingsChanged(typeof (SettingsManager), new SettingsChangedEventArgs {SettingId = setting});
                 }
-                SettingsStore.Clear();
             }
         }
 

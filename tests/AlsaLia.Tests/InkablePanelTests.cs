@@ -129,6 +129,17 @@ namespace AlsaLia.Tests
         }
 
         [Fact]
+        public void BarrelFlagInTheAirHighlightsOnlyWhileItIsThere()
+        {
+            var pen = new Stylus(7, "Stylus", false, 0, new[] { "Tip Switch", "Barrel Switch" });
+
+            panel.InAirPackets(panel.RealTimeStylus, new InAirPacketsData(pen, 4, new[] { 10, 10, 0, 8 }));
+            Assert.Equal(PenModes.Highlighting, panel.PenMode);
+            panel.InAirPackets(panel.RealTimeStylus, new InAirPacketsData(pen, 4, new[] { 10, 10, 0, 0 }));
+            Assert.Equal(PenModes.Writing, panel.PenMode);
+        }
+
+        [Fact]
         public void RightTapThenTapRemovesTheLastStroke()
         {
             panel.Drag(new Point(20, 20), new Point(100, 20));

@@ -114,6 +114,39 @@ namespace AlsaLia.Tests
             }
         }
 
+        class DragCountingForm : BorderlessFormWithHandles
+        {
+            public int Drags;
+
+            protected override void BeforeSimulatedDrag()
+            {
+                Drags++;
+            }
+
+            public void Mouse(bool down, int x, int y)
+            {
+                if (down) OnMouseDown(new MouseEventArgs(MouseButtons.Left, 1, x, y, 0));
+                else OnMouseMove(new MouseEventArgs(MouseButtons.None, 0, x, y, 0));
+            }
+        }
+
+        [Fact]
+        public void MovesAfterADragLoopStartNoDrag()
+        {
+            // No mouse up follows a press: the drag loop takes the release, as Windows' does.
+            using (var form = new DragCountingForm { Size = new Size(200, 100) })
+            {
+                form.Mouse(true, 5, 5);
+                form.Mouse(false, 50, 50);
+                Assert.Equal(0, form.Drags);
+
+                form.Mouse(true, 100, 50);
+                form.Mouse(false, 110, 50);
+                form.Mouse(false, 120, 50);
+                Assert.Equal(1, form.Drags);
+            }
+        }
+
         [Fact]
         public void HandlesMoveAndSizeTheFormWithThePointer()
         {

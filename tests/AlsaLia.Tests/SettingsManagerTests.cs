@@ -59,7 +59,7 @@ namespace AlsaLia.Tests
         }
 
         [Fact]
-        public void ReloadNotifiesWithOldInstanceThenSeesEditedFile()
+        public void ReloadNotifiesWithTheEditedFilesValues()
         {
             string path = Path.Combine(dir, "settings.xml");
             SettingsManager.LoadXml(path);
@@ -81,8 +81,22 @@ namespace AlsaLia.Tests
                 SettingsManager.SettingsChanged -= handler;
             }
 
-            Assert.Equal("before", seenDuringNotification);
+            Assert.Equal("after", seenDuringNotification);
             Assert.Equal("after", ((SampleSettings)SettingsManager.GetSettings(typeof(SampleSettings), id)).Name);
+        }
+
+        [Fact]
+        public void StoredXmlThatFailsToLoadStopsNoLaterSave()
+        {
+            string path = Path.Combine(dir, "settings.xml");
+            Directory.CreateDirectory(dir);
+            File.WriteAllText(path, "<SettingsList><Setting guid=\"" + id + "\"><SampleSettings><Count>many</Count></SampleSettings></Setting></SettingsList>");
+            SettingsManager.LoadXml(path);
+            Assert.Throws<InvalidOperationException>(() => SettingsManager.GetSettings(typeof(SampleSettings), id));
+
+            ((SampleSettings)SettingsManager.GetSettings(typeof(SampleSettings), Guid.NewGuid())).Name = "saved";
+
+            Assert.Contains(">saved<", File.ReadAllText(path));
         }
 
         [Fact]

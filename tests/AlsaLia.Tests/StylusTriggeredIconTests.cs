@@ -4,6 +4,8 @@ using System.Diagnostics;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using AlsaLia.Common;
 using AlsaLia.Controls;
@@ -155,6 +157,34 @@ namespace AlsaLia.Tests
                 icon.EnableInput = false;
                 Tap(icon);
                 Assert.Equal(2, bounds.Count);
+            }
+        }
+
+        [Fact]
+        public void PenTapOnTheStylusThreadTriggersOnTheUiThread()
+        {
+            using (var host = new IconHost(s => s.TriggerMode = TriggerMode.Tap))
+            {
+                var icon = host.Icon;
+                host.Show();
+                icon.CurrentDockLocation = StiDockLocation.Right;
+                int uiThread = Thread.CurrentThread.ManagedThreadId, triggeredOn = 0;
+                icon.Triggered += (s, e) => triggeredOn = Thread.CurrentThread.ManagedThreadId;
+                bool checking = Control.CheckForIllegalCrossThreadCalls;
+                Control.CheckForIllegalCrossThreadCalls = true;
+                try
+                {
+                    Task tap = Task.Run(() => Tap(icon));
+                    while (!tap.IsCompleted) IconHost.Pump(10);
+                    tap.Wait();
+                }
+                finally
+                {
+                    Control.CheckForIllegalCrossThreadCalls = checking;
+                }
+
+                Assert.Equal(uiThread, triggeredOn);
+                Assert.Equal(Screen.GetWorkingArea(icon).Right - 15, icon.Left);
             }
         }
 

@@ -59,7 +59,12 @@ namespace AlsaLia.Tests
                 Assert.False(File.Exists(log));
 
                 host.Icon.EnableInput = true;
+                int linesWhenPumped = -1;
+                host.Icon.BeginInvoke((MethodInvoker)(() => linesWhenPumped = File.Exists(log) ? File.ReadAllLines(log).Length : 0));
                 host.Icon.Send(0x0233, DropFiles(files), IntPtr.Zero);
+
+                // The icon handled its messages while the wizards ran.
+                Assert.InRange(linesWhenPumped, 0, 2);
 
                 Assert.Equal(new[]
                 {
@@ -71,7 +76,7 @@ namespace AlsaLia.Tests
         }
 
         // A Windows DROPFILES block: offset to the names, point, non-client flag, wide flag, then
-        // the names as a double-NUL-terminated UTF-16 list. With EnableInput off nothing frees it.
+        // the names as a double-NUL-terminated UTF-16 list.
         static IntPtr DropFiles(string[] files)
         {
             byte[] names = Encoding.Unicode.GetBytes(string.Join("\0", files) + "\0\0");

@@ -124,12 +124,18 @@ namespace AlsaLia.Controls
 
         private void PaintMoveHandle(Graphics g, Rectangle r, int opacity)
         {
-            g.FillRectangle(new SolidBrush(Color.FromArgb(opacity, Color.Black)), r);
+            using (SolidBrush brush = new SolidBrush(Color.FromArgb(opacity, Color.Black)))
+            {
+                g.FillRectangle(brush, r);
+            }
         }
 
         private void PaintSizeHandle(Graphics g, Rectangle r, int opacity)
         {
-            g.FillRectangle(new SolidBrush(Color.FromArgb(opacity, Color.Black)), r);
+            using (SolidBrush brush = new SolidBrush(Color.FromArgb(opacity, Color.Black)))
+            {
+                g.FillRectangle(brush, r);
+            }
         }
 
         public void PaintHandles(Graphics g)
@@ -225,9 +231,11 @@ namespace AlsaLia.Controls
         {
             HandleLocation handle = OverHandle(e.Location);
             HandleMouseDown(handle);
-            // Tracking is set after HandleMouseDown has returned. It is cleared on mouse up or
-            // leave, so only a press inside the form starts a whole-window drag.
-            _trackingMouse = true;
+            // Tracking is set only for a press off the handles: a handle's system drag or size
+            // loop has already taken the button release when HandleMouseDown returns. It is
+            // cleared on mouse up or leave, so only a press inside the form starts a whole-window
+            // drag.
+            _trackingMouse = handle == HandleLocation.None;
             base.OnMouseDown(e);
         }
 
@@ -252,9 +260,10 @@ namespace AlsaLia.Controls
                 ReleaseCapture();
                 // Sending WM_NCLBUTTONDOWN with HTCAPTION makes the system treat the press as a
                 // title-bar drag and move the window. SendMessage returns only after that drag
-                // ends. This runs whenever tracking is on, including after a press on a resize
-                // handle.
+                // ends. This runs whenever tracking is on.
                 SendMessage(Handle, WM_NCLBUTTONDOWN, HTCAPTION, 0);
+                // The drag loop has taken the button release, so no mouse up clears tracking.
+                _trackingMouse = false;
                 AfterSimulatedDrag();
             }
             else

@@ -121,8 +121,9 @@ namespace AlsaLia.Controls
         /// </summary>
         protected override void Dispose(bool disposing)
         {
-            // DynamicRenderer is disposed on both the dispose path and the finalizer path, before
-            // the base class cleans up.
+            // The stylus is disabled and DynamicRenderer disposed on both the dispose path and the
+            // finalizer path, before the base class cleans up.
+            RealTimeStylus.Enabled = false;
             DynamicRenderer.Dispose();
             if (disposing)
             {
@@ -569,20 +570,28 @@ namespace AlsaLia.Controls
         public virtual void InAirPackets(RealTimeStylus sender, InAirPacketsData data)
         {
             var parameters = data.GetData();
-            StylusLocation = new Point(parameters[0], parameters[1]);
+            // The last packet of the notification is the newest.
+            int last = parameters.Length - data.PacketPropertyCount;
+            StylusLocation = new Point(parameters[last], parameters[last + 1]);
             StylusInverted = data.Stylus.Inverted;
             // The last packet property is PacketStatus. Bit 8 is tested as the barrel-button flag,
-            // which forces Highlighting even when no StylusButtonDown has set a button state.
-            if ((parameters[data.PacketPropertyCount - 1] & 8) == 8)
+            // which forces Highlighting even when no StylusButtonDown has set a button state;
+            // once the flag is gone, Highlighting follows the button and inverted state again.
+            if ((parameters[parameters.Length - 1] & 8) == 8)
             {
                 PenMode = PenModes.Highlighting;
+            }
+            else if (PenMode == PenModes.Highlighting)
+            {
+                UpdatePenMode();
             }
         }
 
         public virtual void Packets(RealTimeStylus sender, PacketsData data)
         {
             var parameters = data.GetData();
-            StylusLocation = new Point(parameters[0], parameters[1]);
+            int last = parameters.Length - data.PacketPropertyCount;
+            StylusLocation = new Point(parameters[last], parameters[last + 1]);
         }
 
         public virtual void RealTimeStylusDisabled(RealTimeStylus sender, RealTimeStylusDisabledData data)

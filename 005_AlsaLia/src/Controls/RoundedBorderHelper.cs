@@ -26,6 +26,7 @@ namespace AlsaLia.Controls
             {
                 g.DrawPath(p, path);
             }
+            path.Dispose();
 
             using (GraphicsPath path2 = CreateRoundedRectanglePath(1, 1, Width - 1,
               Height - 1, cornerRadius))
@@ -43,8 +44,8 @@ namespace AlsaLia.Controls
         /// </summary>
         public static Region GetRegion(int Width, int Height)
         {
-            GraphicsPath path = CreateRoundedRectanglePath(0, 0, Width, Height, cornerRadius);
-            return new Region(path);
+            using (GraphicsPath path = CreateRoundedRectanglePath(0, 0, Width, Height, cornerRadius))
+                return new Region(path);
         }
 
         private static GraphicsPath CreateRoundedRectanglePath(int x, int y, int width, int height, int radius)

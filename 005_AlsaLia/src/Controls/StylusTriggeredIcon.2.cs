@@ -146,14 +146,14 @@ namespace AlsaLia.Controls
         public int FontSize
         {
             get { return _FontSize; }
-            // The change check runs before clamping, so setting 80 twice stores 64 and raises the
-            // event both times, because 80 never equals the stored 64.
+            // The value is clamped before the change check, so setting 80 twice stores 64 and
+            // raises the event once.
             set
             {
+                if (value > MaxFontSize) value = MaxFontSize;
                 if (_FontSize != value)
                 {
                     _FontSize = value;
-                    if (_FontSize > MaxFontSize) _FontSize = MaxFontSize;
                     InvokeSettingsChanged();
                 }
             }

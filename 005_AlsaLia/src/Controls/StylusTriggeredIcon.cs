@@ -461,6 +461,13 @@ namespace AlsaLia.Controls
         /// </summary>
         private void InvokeTriggered()
         {
+            // Pen hover and tap arrive on the stylus thread; the timer, region and position
+            // changes below belong to the UI thread.
+            if (this.InvokeRequired)
+            {
+                this.Invoke(new MethodInvoker(InvokeTriggered));
+                return;
+            }
             if (!EnableInput) return;
 
             // usingTouch is never reset here. Once any trigger has run, later left clicks in
@@ -477,8 +484,6 @@ namespace AlsaLia.Controls
                 // A docked icon is contracted back to its 15 px strip before the pad opens, so the
                 // pad is placed against the contracted bounds.
                 if (this.CurrentDockLocation != StiDockLocation.Floating) ContractDockedIcon();
-                // Invoke marshals the event onto the UI thread, because this method can be called
-                // from the stylus thread.
                 this.Invoke(m_Triggered, new object[] { this, new StylusTriggeredIconEventArgs(DesktopBounds) });
             }
         }
@@ -548,7 +553,7 @@ namespace AlsaLia.Controls
                 // then reacts only to mouse input, with no pen hover or tap.
                 try
                 {
-                    RealTimeStylus rts = new RealTimeStylus(this);
+                    rts = new RealTimeStylus(this);
                     // The form registers itself as a synchronous plugin. InAirPackets and
                     // SystemGesture then run on the stylus thread, which is why they marshal
                     // cursor changes through Invoke.
@@ -580,6 +585,9 @@ namespace AlsaLia.Controls
                 base.MinimumSize = value;
             }
         }
+
+        // Held by the form, so the stylus is not collected while the icon lives.
+        private RealTimeStylus rts;
 
         private System.Drawing.Size capturedSize;
         private StiDockLocation capturedLocation;
@@ -1222,8 +1230,7 @@ namespace AlsaLia.Controls
             {
                 InvokeTriggered();
             }
-
-            if (!this.Settings.StylusOnly)
+            else if (!this.Settings.StylusOnly)
             {
                 if (e.Button == MouseButtons.Left)
                 {
@@ -1821,6 +1828,7 @@ namespace AlsaLia.Controls
         {
             if (!this.EnableInput)
             {
+                Win32.DragFinish(hDrop);
                 return;
             }
 
@@ -1912,7 +1920,12 @@ namespace AlsaLia.Controls
                 this.ShowTextMonitor(string.Format("Adding Drag & Drop {0} of {1} files", i + 1, list1.Count), "X");
                 Process p = Process.Start(startInfo);
 
-                p.WaitForExit();
+                // Messages are handled while the wizard runs, so the icon is not frozen and
+                // senders of messages to it do not hang.
+                do
+                {
+                    Application.DoEvents();
+                } while (!p.WaitForExit(50));
             }
             // The text popup is closed only after the last wizard has exited.
             this.CloseMonitor();
@@ -2172,16 +2185,16 @@ namespace AlsaLia.Controls
             }
 
             // find screen where this belongs
-            bool onAnyMonitor = true;
+            bool onAnyMonitor = false;
             r = new Rectangle(p, textSize);
-            // onAnyMonitor becomes false as soon as one screen's bounds do not fully contain the
-            // popup rectangle.
+            // onAnyMonitor becomes true as soon as one screen's bounds fully contain the popup
+            // rectangle.
             foreach (Screen eachScreen in Screen.AllScreens)
             {
                 Rectangle workingArea = eachScreen.Bounds;
-                if (!workingArea.Contains(r))
+                if (workingArea.Contains(r))
                 {
-                    onAnyMonitor = false;
+                    onAnyMonitor = true;
                     break;
                 }
             }
@@ -2239,6 +2252,8 @@ namespace AlsaLia.Controls
             if (Settings.FontStrikeout != 0) fs = fs | FontStyle.Strikeout;
             Font f = new Font(Settings.FontName, Settings.FontSize, fs);
             SizeF sizeF = g.MeasureString(text, f);
+            g.Dispose();
+            f.Dispose();
             return new Size(Convert.ToInt32(sizeF.Width), Convert.ToInt32(sizeF.Height));
         }
 

@@ -111,6 +111,7 @@ namespace AlsaLia.Controls
 
 			//*** Change the size to trim the window
 			SizeF fitToText = g.MeasureString(typedText, labelFont);
+			g.Dispose();
 			// Adds 10 px, 5 on each side, matching the 5 px left inset in OnPaint. Example: text
 			// measuring 120.4 x 18.6 gives a 130 x 29 window.
 			this.Width = Convert.ToInt32(fitToText.Width + 10);
@@ -119,7 +120,8 @@ namespace AlsaLia.Controls
 			this.m_CurrentText = typedText;
 			
 			//*** Change the form shape
-			this.Region = new Region(GetRoundedRectangle());
+			using (GraphicsPath path = GetRoundedRectangle())
+				this.Region = new Region(path);
 			this.Invalidate();
 		}
 

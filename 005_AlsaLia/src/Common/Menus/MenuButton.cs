@@ -36,6 +36,7 @@ namespace AlsaLia.Common.Menus
             // Width is 30 plus the text width, with the text part capped at 250, so 30..280.
             // Example: text 100.4 wide gives 130.
             Width = (int)System.Math.Round((double)(30.0 + System.Math.Min(250, g.MeasureString(Action.Title, font).Width)));
+            g.Dispose();
             if (action.IsOwnerDrawn)
             {
                 Height = 40;
@@ -99,14 +100,14 @@ namespace AlsaLia.Common.Menus
             }
             if (Action.Title.Equals(""))
             {
-                e.Graphics.DrawLine(new Pen(Color.Gray, 1.0f), 0, Height / 2, Width, Height / 2);
+                e.Graphics.DrawLine(Pens.Gray, 0, Height / 2, Width, Height / 2);
             }
             else
             {
-                Brush drawBrush = new SolidBrush(Color.Black);
+                Brush drawBrush = Brushes.Black;
                 if (!Action.Enabled)
                 {
-                    drawBrush = new SolidBrush(Color.Gray);
+                    drawBrush = Brushes.Gray;
                 }
 
                 StringFormat strFormat = new StringFormat();
@@ -120,6 +121,7 @@ namespace AlsaLia.Common.Menus
                     // bottom.
                     e.Graphics.FillPolygon(drawBrush, new Point[] { new Point(Width - 8, 5), new Point(Width - 2, Height / 2), new Point(Width - 8, Height - 5) });
                 }
+                strFormat.Dispose();
             }
         }
         protected override void Dispose(bool disposing)

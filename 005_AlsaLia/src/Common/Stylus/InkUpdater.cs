@@ -148,9 +148,11 @@ namespace AlsaLia.Common.Stylus
                 objectPen.Invert();
                 penView.Invert();
                 objectPen.Multiply(penView);
+                penView.Dispose();
 
                 //*** Apply Transform
                 stroke.Transform(objectPen);
+                objectPen.Dispose();
                 Rectangle VirtualBounds = stroke.GetBoundingBox();
 
                 if (this.InkablePanel.PenMode == PenModes.Writing)
