@@ -8,6 +8,9 @@ namespace AWCONTROLLib {
     /// assembly; they exist only to bind COM event sinks to .NET handlers.
     /// </summary>
     [System.Runtime.InteropServices.ComVisible(false)]
+    public delegate void _DAWControlEvents_AWExecutedEventHandler([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.BStr)] string AWExecuted);
+    
+    [System.Runtime.InteropServices.ComVisible(false)]
     public delegate void _DAWControlEvents_AWMessageEventHandler([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.BStr)] string Message, int Extra);
     
     [System.Runtime.InteropServices.ComVisible(false)]

@@ -52,13 +52,6 @@ namespace AWCONTROLLib {
     }
 
     /// <summary>
-    /// Marked ComVisible(false) so this delegate type stays out of anything exported to COM; it
-    /// only carries the AWExecuted event on the managed side.
-    /// </summary>
-    [ComVisible(false)]
-    public delegate void _DAWControlEvents_AWExecutedEventHandler([MarshalAs(UnmanagedType.BStr)] string AWExecuted);
-
-    /// <summary>
     /// DispInterface _DAWControl
     /// </summary>
     [ComImport()]
