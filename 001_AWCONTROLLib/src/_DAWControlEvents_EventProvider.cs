@@ -45,14 +45,14 @@ namespace AWCONTROLLib
 			IConnectionPoint cp = null;
 			// Interface ID of the event interface whose connection point is requested from the
 			// container.
-			Guid g = new Guid(0x7AE01456, 0xE5DB, 0x460F, 0x80, 0x9C, 0x58, 0x05, 0x29, 0xEB, 0xC4, 0xDE);
+			Guid g = typeof(_DAWControlEvents).GUID;
 			// If the container has no such connection point this throws, leaving m_ConnectionPoint
 			// and the helper list null so a later add will try Init again.
 			m_ConnectionPointContainer.FindConnectionPoint(ref g, out cp);
-			m_ConnectionPoint = (IConnectionPoint)cp;
+			m_ConnectionPoint = cp;
 			m_aEventSinkHelpers = new ArrayList();
 		}
-		public void add_LastWord(_DAWControlEvents_LastWordEventHandler a)
+		public void add_LastWord(_DAWControlEvents_LastWordEventHandler handler)
 		{
 			// One lock per provider serializes every add and remove, so Init and the teardown when
 			// the list empties never overlap.
@@ -64,12 +64,10 @@ namespace AWCONTROLLib
 					Init();
 				}
 				_DAWControlEvents_SinkHelper helper = new _DAWControlEvents_SinkHelper();
-				int handle = 0;
 				// Advise runs before the helper is added to the list, so a failed Advise leaves no
 				// helper that remove would later try to Unadvise.
-				m_ConnectionPoint.Advise(helper, out handle);
-				helper.m_dwCookie = handle;
-				helper.m_LastWordDelegate = a;
+				m_ConnectionPoint.Advise(helper, out helper.m_dwCookie);
+				helper.m_LastWordDelegate = handler;
 				m_aEventSinkHelpers.Add(helper);
 			}
 			finally
@@ -77,7 +75,7 @@ namespace AWCONTROLLib
 				Monitor.Exit(this);
 			}
 		}
-		public void remove_LastWord(_DAWControlEvents_LastWordEventHandler a)
+		public void remove_LastWord(_DAWControlEvents_LastWordEventHandler handler)
 		{
 			Monitor.Enter(this);
 			try
@@ -95,7 +93,7 @@ namespace AWCONTROLLib
 						// Matches with delegate equality and stops at the first match, so a
 						// handler added twice needs two removes. A handler that was never added
 						// changes nothing.
-						if (helper.m_LastWordDelegate != null && helper.m_LastWordDelegate.Equals(a))
+						if (helper.m_LastWordDelegate != null && helper.m_LastWordDelegate.Equals(handler))
 						{
 							m_aEventSinkHelpers.RemoveAt(index);
 							// Unadvise runs after RemoveAt; if it throws, the helper is already
@@ -120,7 +118,7 @@ namespace AWCONTROLLib
 				Monitor.Exit(this);
 			}
 		}
-		public void add_LastLine(_DAWControlEvents_LastLineEventHandler a)
+		public void add_LastLine(_DAWControlEvents_LastLineEventHandler handler)
 		{
 			Monitor.Enter(this);
 			try
@@ -130,10 +128,8 @@ namespace AWCONTROLLib
 					Init();
 				}
 				_DAWControlEvents_SinkHelper helper = new _DAWControlEvents_SinkHelper();
-				int handle = 0;
-				m_ConnectionPoint.Advise(helper, out handle);
-				helper.m_dwCookie = handle;
-				helper.m_LastLineDelegate = a;
+				m_ConnectionPoint.Advise(helper, out helper.m_dwCookie);
+				helper.m_LastLineDelegate = handler;
 				m_aEventSinkHelpers.Add(helper);
 			}
 			finally
@@ -141,7 +137,7 @@ namespace AWCONTROLLib
 				Monitor.Exit(this);
 			}
 		}
-		public void remove_LastLine(_DAWControlEvents_LastLineEventHandler a)
+		public void remove_LastLine(_DAWControlEvents_LastLineEventHandler handler)
 		{
 			Monitor.Enter(this);
 			try
@@ -152,7 +148,7 @@ namespace AWCONTROLLib
 					for (int index = 0; index < cnt; index++)
 					{
 						_DAWControlEvents_SinkHelper helper = (_DAWControlEvents_SinkHelper)m_aEventSinkHelpers[index];
-						if (helper.m_LastLineDelegate != null && helper.m_LastLineDelegate.Equals(a))
+						if (helper.m_LastLineDelegate != null && helper.m_LastLineDelegate.Equals(handler))
 						{
 							m_aEventSinkHelpers.RemoveAt(index);
 							m_ConnectionPoint.Unadvise(helper.m_dwCookie);
@@ -172,7 +168,7 @@ namespace AWCONTROLLib
 				Monitor.Exit(this);
 			}
 		}
-		public void add_LastReplacedWord(_DAWControlEvents_LastReplacedWordEventHandler a)
+		public void add_LastReplacedWord(_DAWControlEvents_LastReplacedWordEventHandler handler)
 		{
 			Monitor.Enter(this);
 			try
@@ -182,10 +178,8 @@ namespace AWCONTROLLib
 					Init();
 				}
 				_DAWControlEvents_SinkHelper helper = new _DAWControlEvents_SinkHelper();
-				int handle = 0;
-				m_ConnectionPoint.Advise(helper, out handle);
-				helper.m_dwCookie = handle;
-				helper.m_LastReplacedWordDelegate = a;
+				m_ConnectionPoint.Advise(helper, out helper.m_dwCookie);
+				helper.m_LastReplacedWordDelegate = handler;
 				m_aEventSinkHelpers.Add(helper);
 			}
 			finally
@@ -193,7 +187,7 @@ namespace AWCONTROLLib
 				Monitor.Exit(this);
 			}
 		}
-		public void remove_LastReplacedWord(_DAWControlEvents_LastReplacedWordEventHandler a)
+		public void remove_LastReplacedWord(_DAWControlEvents_LastReplacedWordEventHandler handler)
 		{
 			Monitor.Enter(this);
 			try
@@ -204,7 +198,7 @@ namespace AWCONTROLLib
 					for (int index = 0; index < cnt; index++)
 					{
 						_DAWControlEvents_SinkHelper helper = (_DAWControlEvents_SinkHelper)m_aEventSinkHelpers[index];
-						if (helper.m_LastReplacedWordDelegate != null && helper.m_LastReplacedWordDelegate.Equals(a))
+						if (helper.m_LastReplacedWordDelegate != null && helper.m_LastReplacedWordDelegate.Equals(handler))
 						{
 							m_aEventSinkHelpers.RemoveAt(index);
 							m_ConnectionPoint.Unadvise(helper.m_dwCookie);
@@ -224,7 +218,7 @@ namespace AWCONTROLLib
 				Monitor.Exit(this);
 			}
 		}
-		public void add_LastReplacedLine(_DAWControlEvents_LastReplacedLineEventHandler a)
+		public void add_LastReplacedLine(_DAWControlEvents_LastReplacedLineEventHandler handler)
 		{
 			Monitor.Enter(this);
 			try
@@ -234,10 +228,8 @@ namespace AWCONTROLLib
 					Init();
 				}
 				_DAWControlEvents_SinkHelper helper = new _DAWControlEvents_SinkHelper();
-				int handle = 0;
-				m_ConnectionPoint.Advise(helper, out handle);
-				helper.m_dwCookie = handle;
-				helper.m_LastReplacedLineDelegate = a;
+				m_ConnectionPoint.Advise(helper, out helper.m_dwCookie);
+				helper.m_LastReplacedLineDelegate = handler;
 				m_aEventSinkHelpers.Add(helper);
 			}
 			finally
@@ -245,7 +237,7 @@ namespace AWCONTROLLib
 				Monitor.Exit(this);
 			}
 		}
-		public void remove_LastReplacedLine(_DAWControlEvents_LastReplacedLineEventHandler a)
+		public void remove_LastReplacedLine(_DAWControlEvents_LastReplacedLineEventHandler handler)
 		{
 			Monitor.Enter(this);
 			try
@@ -256,7 +248,7 @@ namespace AWCONTROLLib
 					for (int index = 0; index < cnt; index++)
 					{
 						_DAWControlEvents_SinkHelper helper = (_DAWControlEvents_SinkHelper)m_aEventSinkHelpers[index];
-						if (helper.m_LastReplacedLineDelegate != null && helper.m_LastReplacedLineDelegate.Equals(a))
+						if (helper.m_LastReplacedLineDelegate != null && helper.m_LastReplacedLineDelegate.Equals(handler))
 						{
 							m_aEventSinkHelpers.RemoveAt(index);
 							m_ConnectionPoint.Unadvise(helper.m_dwCookie);
@@ -276,7 +268,7 @@ namespace AWCONTROLLib
 				Monitor.Exit(this);
 			}
 		}
-		public void add_AWExecuted(_DAWControlEvents_AWExecutedEventHandler a)
+		public void add_AWExecuted(_DAWControlEvents_AWExecutedEventHandler handler)
 		{
 			Monitor.Enter(this);
 			try
@@ -286,10 +278,8 @@ namespace AWCONTROLLib
 					Init();
 				}
 				_DAWControlEvents_SinkHelper helper = new _DAWControlEvents_SinkHelper();
-				int handle = 0;
-				m_ConnectionPoint.Advise(helper, out handle);
-				helper.m_dwCookie = handle;
-				helper.m_AWExecutedDelegate = a;
+				m_ConnectionPoint.Advise(helper, out helper.m_dwCookie);
+				helper.m_AWExecutedDelegate = handler;
 				m_aEventSinkHelpers.Add(helper);
 			}
 			finally
@@ -297,7 +287,7 @@ namespace AWCONTROLLib
 				Monitor.Exit(this);
 			}
 		}
-		public void remove_AWExecuted(_DAWControlEvents_AWExecutedEventHandler a)
+		public void remove_AWExecuted(_DAWControlEvents_AWExecutedEventHandler handler)
 		{
 			Monitor.Enter(this);
 			try
@@ -308,7 +298,7 @@ namespace AWCONTROLLib
 					for (int index = 0; index < cnt; index++)
 					{
 						_DAWControlEvents_SinkHelper helper = (_DAWControlEvents_SinkHelper)m_aEventSinkHelpers[index];
-						if (helper.m_AWExecutedDelegate != null && helper.m_AWExecutedDelegate.Equals(a))
+						if (helper.m_AWExecutedDelegate != null && helper.m_AWExecutedDelegate.Equals(handler))
 						{
 							m_aEventSinkHelpers.RemoveAt(index);
 							m_ConnectionPoint.Unadvise(helper.m_dwCookie);
@@ -328,7 +318,7 @@ namespace AWCONTROLLib
 				Monitor.Exit(this);
 			}
 		}
-		public void add_CommandTag(_DAWControlEvents_CommandTagEventHandler a)
+		public void add_CommandTag(_DAWControlEvents_CommandTagEventHandler handler)
 		{
 			Monitor.Enter(this);
 			try
@@ -338,10 +328,8 @@ namespace AWCONTROLLib
 					Init();
 				}
 				_DAWControlEvents_SinkHelper helper = new _DAWControlEvents_SinkHelper();
-				int handle = 0;
-				m_ConnectionPoint.Advise(helper, out handle);
-				helper.m_dwCookie = handle;
-				helper.m_CommandTagDelegate = a;
+				m_ConnectionPoint.Advise(helper, out helper.m_dwCookie);
+				helper.m_CommandTagDelegate = handler;
 				m_aEventSinkHelpers.Add(helper);
 			}
 			finally
@@ -349,7 +337,7 @@ namespace AWCONTROLLib
 				Monitor.Exit(this);
 			}
 		}
-		public void remove_CommandTag(_DAWControlEvents_CommandTagEventHandler a)
+		public void remove_CommandTag(_DAWControlEvents_CommandTagEventHandler handler)
 		{
 			Monitor.Enter(this);
 			try
@@ -360,7 +348,7 @@ namespace AWCONTROLLib
 					for (int index = 0; index < cnt; index++)
 					{
 						_DAWControlEvents_SinkHelper helper = (_DAWControlEvents_SinkHelper)m_aEventSinkHelpers[index];
-						if (helper.m_CommandTagDelegate != null && helper.m_CommandTagDelegate.Equals(a))
+						if (helper.m_CommandTagDelegate != null && helper.m_CommandTagDelegate.Equals(handler))
 						{
 							m_aEventSinkHelpers.RemoveAt(index);
 							m_ConnectionPoint.Unadvise(helper.m_dwCookie);
@@ -380,7 +368,7 @@ namespace AWCONTROLLib
 				Monitor.Exit(this);
 			}
 		}
-		public void add_ExecuteCommand(_DAWControlEvents_ExecuteCommandEventHandler a)
+		public void add_ExecuteCommand(_DAWControlEvents_ExecuteCommandEventHandler handler)
 		{
 			Monitor.Enter(this);
 			try
@@ -390,10 +378,8 @@ namespace AWCONTROLLib
 					Init();
 				}
 				_DAWControlEvents_SinkHelper helper = new _DAWControlEvents_SinkHelper();
-				int handle = 0;
-				m_ConnectionPoint.Advise(helper, out handle);
-				helper.m_dwCookie = handle;
-				helper.m_ExecuteCommandDelegate = a;
+				m_ConnectionPoint.Advise(helper, out helper.m_dwCookie);
+				helper.m_ExecuteCommandDelegate = handler;
 				m_aEventSinkHelpers.Add(helper);
 			}
 			finally
@@ -401,7 +387,7 @@ namespace AWCONTROLLib
 				Monitor.Exit(this);
 			}
 		}
-		public void remove_ExecuteCommand(_DAWControlEvents_ExecuteCommandEventHandler a)
+		public void remove_ExecuteCommand(_DAWControlEvents_ExecuteCommandEventHandler handler)
 		{
 			Monitor.Enter(this);
 			try
@@ -412,7 +398,7 @@ namespace AWCONTROLLib
 					for (int index = 0; index < cnt; index++)
 					{
 						_DAWControlEvents_SinkHelper helper = (_DAWControlEvents_SinkHelper)m_aEventSinkHelpers[index];
-						if (helper.m_ExecuteCommandDelegate != null && helper.m_ExecuteCommandDelegate.Equals(a))
+						if (helper.m_ExecuteCommandDelegate != null && helper.m_ExecuteCommandDelegate.Equals(handler))
 						{
 							m_aEventSinkHelpers.RemoveAt(index);
 							m_ConnectionPoint.Unadvise(helper.m_dwCookie);
@@ -432,7 +418,7 @@ namespace AWCONTROLLib
 				Monitor.Exit(this);
 			}
 		}
-		public void add_AWMessage(_DAWControlEvents_AWMessageEventHandler a)
+		public void add_AWMessage(_DAWControlEvents_AWMessageEventHandler handler)
 		{
 			Monitor.Enter(this);
 			try
@@ -442,10 +428,8 @@ namespace AWCONTROLLib
 					Init();
 				}
 				_DAWControlEvents_SinkHelper helper = new _DAWControlEvents_SinkHelper();
-				int handle = 0;
-				m_ConnectionPoint.Advise(helper, out handle);
-				helper.m_dwCookie = handle;
-				helper.m_AWMessageDelegate = a;
+				m_ConnectionPoint.Advise(helper, out helper.m_dwCookie);
+				helper.m_AWMessageDelegate = handler;
 				m_aEventSinkHelpers.Add(helper);
 			}
 			finally
@@ -453,7 +437,7 @@ namespace AWCONTROLLib
 				Monitor.Exit(this);
 			}
 		}
-		public void remove_AWMessage(_DAWControlEvents_AWMessageEventHandler a)
+		public void remove_AWMessage(_DAWControlEvents_AWMessageEventHandler handler)
 		{
 			Monitor.Enter(this);
 			try
@@ -464,7 +448,7 @@ namespace AWCONTROLLib
 					for (int index = 0; index < cnt; index++)
 					{
 						_DAWControlEvents_SinkHelper helper = (_DAWControlEvents_SinkHelper)m_aEventSinkHelpers[index];
-						if (helper.m_AWMessageDelegate != null && helper.m_AWMessageDelegate.Equals(a))
+						if (helper.m_AWMessageDelegate != null && helper.m_AWMessageDelegate.Equals(handler))
 						{
 							m_aEventSinkHelpers.RemoveAt(index);
 							m_ConnectionPoint.Unadvise(helper.m_dwCookie);
@@ -484,7 +468,7 @@ namespace AWCONTROLLib
 				Monitor.Exit(this);
 			}
 		}
-		public void add_Generic(_DAWControlEvents_GenericEventHandler a)
+		public void add_Generic(_DAWControlEvents_GenericEventHandler handler)
 		{
 			Monitor.Enter(this);
 			try
@@ -494,10 +478,8 @@ namespace AWCONTROLLib
 					Init();
 				}
 				_DAWControlEvents_SinkHelper helper = new _DAWControlEvents_SinkHelper();
-				int handle = 0;
-				m_ConnectionPoint.Advise(helper, out handle);
-				helper.m_dwCookie = handle;
-				helper.m_GenericDelegate = a;
+				m_ConnectionPoint.Advise(helper, out helper.m_dwCookie);
+				helper.m_GenericDelegate = handler;
 				m_aEventSinkHelpers.Add(helper);
 			}
 			finally
@@ -505,7 +487,7 @@ namespace AWCONTROLLib
 				Monitor.Exit(this);
 			}
 		}
-		public void remove_Generic(_DAWControlEvents_GenericEventHandler a)
+		public void remove_Generic(_DAWControlEvents_GenericEventHandler handler)
 		{
 			Monitor.Enter(this);
 			try
@@ -516,7 +498,7 @@ namespace AWCONTROLLib
 					for (int index = 0; index < cnt; index++)
 					{
 						_DAWControlEvents_SinkHelper helper = (_DAWControlEvents_SinkHelper)m_aEventSinkHelpers[index];
-						if (helper.m_GenericDelegate != null && helper.m_GenericDelegate.Equals(a))
+						if (helper.m_GenericDelegate != null && helper.m_GenericDelegate.Equals(handler))
 						{
 							m_aEventSinkHelpers.RemoveAt(index);
 							m_ConnectionPoint.Unadvise(helper.m_dwCookie);

@@ -48,76 +48,76 @@ namespace AWCONTROLLib
 		}
 
 	    // Methods:
-		public void LastWord(string a)
+		public void LastWord(string word)
 		{
 			// The control calls every advised sink for every event, so a helper holding a
 			// different event's delegate must return without doing anything here.
 			if (m_LastWordDelegate != null)
 			{
-				m_LastWordDelegate(a);
+				m_LastWordDelegate(word);
 			}
 		}
-		public void LastLine(string a)
+		public void LastLine(string line)
 		{
 			if (m_LastLineDelegate != null)
 			{
-				m_LastLineDelegate(a);
+				m_LastLineDelegate(line);
 			}
 		}
-		public void LastReplacedWord(string a)
+		public void LastReplacedWord(string replacedWord)
 		{
 			if (m_LastReplacedWordDelegate != null)
 			{
-				m_LastReplacedWordDelegate(a);
+				m_LastReplacedWordDelegate(replacedWord);
 			}
 		}
-		public void LastReplacedLine(string a)
+		public void LastReplacedLine(string replacedLine)
 		{
 			if (m_LastReplacedLineDelegate != null)
 			{
-				m_LastReplacedLineDelegate(a);
+				m_LastReplacedLineDelegate(replacedLine);
 			}
 		}
-		public void AWExecuted(string a)
+		public void AWExecuted(string awExecuted)
 		{
 			if (m_AWExecutedDelegate != null)
 			{
-				m_AWExecutedDelegate(a);
+				m_AWExecutedDelegate(awExecuted);
 			}
 		}
-		public void CommandTag(string a)
+		public void CommandTag(string commandTag)
 		{
 			if (m_CommandTagDelegate != null)
 			{
-				m_CommandTagDelegate(a);
+				m_CommandTagDelegate(commandTag);
 			}
 		}
-		public void ExecuteCommand(string a)
+		public void ExecuteCommand(string parameter)
 		{
 			if (m_ExecuteCommandDelegate != null)
 			{
-				m_ExecuteCommandDelegate(a);
+				m_ExecuteCommandDelegate(parameter);
 			}
 		}
 		/// <summary>
 		/// The string and integer are passed through unchanged; this class gives no meaning to
 		/// either value.
 		/// </summary>
-		public void AWMessage(string a, int b)
+		public void AWMessage(string message, int extra)
 		{
 			if (m_AWMessageDelegate != null)
 			{
-				m_AWMessageDelegate(a, b);
+				m_AWMessageDelegate(message, extra);
 			}
 		}
 		/// <summary>
 		/// All three arguments go to the handler exactly as the control supplied them.
 		/// </summary>
-		public void Generic(string a, int b, short c)
+		public void Generic(string genericString, int genericLong, short numEvent)
 		{
 			if (m_GenericDelegate != null)
 			{
-				m_GenericDelegate(a, b, c);
+				m_GenericDelegate(genericString, genericLong, numEvent);
 			}
 		}
 
