@@ -191,9 +191,7 @@ namespace AxAWCONTROLLib
             }
             // Whatever the control returns is passed back unchanged. A null string from the
             // control reaches the caller as null.
-            string _retVal = default(string);
-            _retVal = this.ocx.GetMenuInfo(ref flags);
-            return _retVal;
+            return this.ocx.GetMenuInfo(ref flags);
         }
         
         /// <summary>
