@@ -12,7 +12,7 @@ namespace TalraTra {
             string pathToSaveLog = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), @"RalneRixs 2.0");
             string pathToLog = Path.Combine(pathToSaveLog, @"talratra.log");
             // The pid file is looked up beside the executable, not in the working directory.
-            string pida = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), @"awpe.pid");
+            string pathToPid = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), @"awpe.pid");
 
             try {
                 if (!Directory.Exists(pathToSaveLog)) {
@@ -36,8 +36,8 @@ namespace TalraTra {
                     }
                 }
 
-                if (File.Exists(pida)) {
-                    partnerId = File.ReadAllText(pida);
+                if (File.Exists(pathToPid)) {
+                    partnerId = File.ReadAllText(pathToPid);
                 }
 
                 string purchaseUrl;
