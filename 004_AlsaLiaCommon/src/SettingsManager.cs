@@ -52,21 +52,21 @@ namespace AlsaLia.Common
         /// Returns the cached instance, else deserializes stored XML, else builds one with the
         /// type's parameterless constructor.
         /// </summary>
-        public static BaseSettings GetSettings(Type t, Guid g)
+        public static BaseSettings GetSettings(Type type, Guid settingId)
         {
             lock (SyncLock)
             {
-                if (SettingsStore.ContainsKey(g))
+                if (SettingsStore.ContainsKey(settingId))
                 {
-                    return SettingsStore[g];
+                    return SettingsStore[settingId];
                 }
-                if (!XmlSettingsStore.ContainsKey(g))
+                if (!XmlSettingsStore.ContainsKey(settingId))
                 {
                     // The type needs a public parameterless constructor, or ctor is null and the
                     // invoke throws.
-                    ConstructorInfo ctor = t.GetConstructor(new Type[0]);
+                    ConstructorInfo ctor = type.GetConstructor(new Type[0]);
                     BaseSettings settings = ctor.Invoke(new Object[0]) as BaseSettings;
-                    SettingsStore[g] = settings;
+                    SettingsStore[settingId] = settings;
                     return settings;
                 }
                 else
@@ -77,9 +77,9 @@ namespace AlsaLia.Common
                     loadingSettings = true;
                     try
                     {
-                        XmlSerializer Xml = new XmlSerializer(t);
-                        BaseSettings retSettings = Xml.Deserialize(new StringReader(XmlSettingsStore[g])) as BaseSettings;
-                        SettingsStore[g] = retSettings;
+                        XmlSerializer serializer = new XmlSerializer(type);
+                        BaseSettings retSettings = serializer.Deserialize(new StringReader(XmlSettingsStore[settingId])) as BaseSettings;
+                        SettingsStore[settingId] = retSettings;
                         return retSettings;
                     }
                     finally
@@ -94,17 +94,17 @@ namespace AlsaLia.Common
         /// The path is remembered even when the file is missing, so a later SaveXml creates it
         /// there.
         /// </summary>
-        public static void LoadXml(string p)
+        public static void LoadXml(string path)
         {
             lock (SyncLock)
             {
-                xmlFilePath = p;
-                if (File.Exists(p))
+                xmlFilePath = path;
+                if (File.Exists(path))
                 {
                     XmlDocument xmlDoc = new XmlDocument();
                     // A null resolver stops the document from fetching external DTDs or entities.
                     xmlDoc.XmlResolver = null;
-                    xmlDoc.Load(p);
+                    xmlDoc.Load(path);
                     XmlNodeList settingsNodes = xmlDoc.SelectNodes("SettingsList/Setting");
                     if (settingsNodes != null)
                         foreach (XmlElement settingsNode in settingsNodes)
@@ -148,13 +148,13 @@ namespace AlsaLia.Common
                 {
                     BaseSettings settings = SettingsStore[guid];
                     StringBuilder sb = new StringBuilder(string.Empty);
-                    XmlSerializer Xml = new XmlSerializer(settings.GetType());
-                    XmlWriterSettings settings2 = new XmlWriterSettings();
+                    XmlSerializer serializer = new XmlSerializer(settings.GetType());
+                    XmlWriterSettings writerSettings = new XmlWriterSettings();
                     // Each fragment becomes a Setting element's inner XML, where a declaration is
                     // not allowed.
-                    settings2.OmitXmlDeclaration = true;
-                    XmlWriter writer = XmlWriter.Create(sb, settings2);
-                    Xml.Serialize(writer, settings);
+                    writerSettings.OmitXmlDeclaration = true;
+                    XmlWriter writer = XmlWriter.Create(sb, writerSettings);
+                    serializer.Serialize(writer, settings);
                     XmlSettingsStore[guid] = sb.ToString();
                     writer.Close();
                 }
