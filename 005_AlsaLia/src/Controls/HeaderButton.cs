@@ -38,22 +38,21 @@ namespace AlsaLia.Controls
         // and a few internal members of the button.
         public Rectangle GetAbsoluteLocation(Rectangle bounds)
         {
-            Rectangle m = _Location;
+            Rectangle location = _Location;
             // With right alignment, X in _Location counts as a margin from the right edge, so a
             // 10-wide button with X 10 in bounds reaching 300 lands at 280.
             if (AlignRight)
             {
-                m.X = bounds.Right - m.Width - m.Left;
-                m.Y += bounds.Top;
-                return m;
+                location.X = bounds.Right - location.Width - location.Left;
+                location.Y += bounds.Top;
+                return location;
             }
             else
             {
-                Rectangle r = m;
                 // With left alignment, X is an offset from the left edge of the bounds.
-                r.X = bounds.Left + r.Left;
-                r.Y += bounds.Top;
-                return r;
+                location.X = bounds.Left + location.Left;
+                location.Y += bounds.Top;
+                return location;
             }
         }
 
