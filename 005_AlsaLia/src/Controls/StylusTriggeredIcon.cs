@@ -1009,7 +1009,7 @@ namespace AlsaLia.Controls
         /// </summary>
         public DataInterestMask DataInterest
         {
-            get { return (DataInterestMask)(DataInterestMask.InAirPackets | DataInterestMask.SystemGesture); }
+            get { return DataInterestMask.InAirPackets | DataInterestMask.SystemGesture; }
         }
 
         public void Error(RealTimeStylus sender, ErrorData data)
@@ -1042,7 +1042,7 @@ namespace AlsaLia.Controls
 
         public void InAirPackets(RealTimeStylus sender, InAirPacketsData data)
         {
-            System.Drawing.PointF mLoc = (System.Drawing.PointF)Cursor.Position;
+            System.Drawing.PointF mLoc = Cursor.Position;
             mLoc.X -= this.Left;
             mLoc.Y -= this.Top;
             
@@ -1121,7 +1121,7 @@ namespace AlsaLia.Controls
             // in HoverAndTap mode it triggers only after the hover delay has passed.
             if (data.Id == Microsoft.Ink.SystemGesture.Tap)
             {
-                System.Drawing.PointF mLoc = (System.Drawing.PointF)Cursor.Position;
+                System.Drawing.PointF mLoc = Cursor.Position;
                 mLoc.X -= this.Left;
                 mLoc.Y -= this.Top;
                 if (OverMoveHandle() == false && OverSizeHandle(mLoc) == false)
@@ -1163,7 +1163,7 @@ namespace AlsaLia.Controls
 
         private void CursorMoved()
         {
-            System.Drawing.PointF mLoc = (System.Drawing.PointF)Cursor.Position;
+            System.Drawing.PointF mLoc = Cursor.Position;
             mLoc.X -= this.Left;
             mLoc.Y -= this.Top;
             if (OverMoveHandle())
@@ -1273,7 +1273,7 @@ namespace AlsaLia.Controls
 
             // WS_EX_LAYERED is added so that SetOpacity can draw through UpdateLayeredWindow.
             // SetParent with zero keeps the icon a top-level window.
-            int dwWindowStyles = (int)User32.GetWindowLong(this.Handle, User32.GWL_EXSTYLE);
+            int dwWindowStyles = User32.GetWindowLong(this.Handle, User32.GWL_EXSTYLE);
             User32.SetParent(this.Handle, IntPtr.Zero);
             User32.SetWindowLong(this.Handle, User32.GWL_EXSTYLE, (dwWindowStyles | User32.ExtendedWindowStyles.WS_EX_LAYERED));
             this.SetOpacity(Settings.UndockedIconOpacity);
@@ -1287,7 +1287,7 @@ namespace AlsaLia.Controls
             this.BackgroundImage = this.LeftDockedImage;
             this.SetSize(this.BackgroundImage.Size);
             this.Top = this.Settings.IconPosition;
-            int dwWindowStyles = (int)User32.GetWindowLong(this.Handle, User32.GWL_EXSTYLE);
+            int dwWindowStyles = User32.GetWindowLong(this.Handle, User32.GWL_EXSTYLE);
             User32.SetParent(this.Handle, IntPtr.Zero);
             // The Dock* methods follow the same sequence: set the image and size, position the
             // window, add the layered style, then expand.
@@ -1304,7 +1304,7 @@ namespace AlsaLia.Controls
             this.BackgroundImage = this.RightDockedImage;
             this.SetSize(this.RightDockedImage.Size);
             this.Top = this.Settings.IconPosition;
-            int dwWindowStyles = (int)User32.GetWindowLong(this.Handle, User32.GWL_EXSTYLE);
+            int dwWindowStyles = User32.GetWindowLong(this.Handle, User32.GWL_EXSTYLE);
             User32.SetParent(this.Handle, IntPtr.Zero);
             User32.SetWindowLong(this.Handle, User32.GWL_EXSTYLE, (dwWindowStyles | User32.ExtendedWindowStyles.WS_EX_LAYERED));
             this.ExpandDockedIcon();
@@ -1318,7 +1318,7 @@ namespace AlsaLia.Controls
             this.SetSize(this.BackgroundImage.Size);
             this.Left = this.Settings.IconPosition;
             this.Top = 0;
-            int dwWindowStyles = (int)User32.GetWindowLong(this.Handle, User32.GWL_EXSTYLE);
+            int dwWindowStyles = User32.GetWindowLong(this.Handle, User32.GWL_EXSTYLE);
             User32.SetParent(this.Handle, IntPtr.Zero);
             User32.SetWindowLong(this.Handle, User32.GWL_EXSTYLE, (dwWindowStyles | User32.ExtendedWindowStyles.WS_EX_LAYERED));
             this.ExpandDockedIcon();
@@ -1331,7 +1331,7 @@ namespace AlsaLia.Controls
             this.BackgroundImage = this.BottomDockedImage;
             this.SetSize(this.BackgroundImage.Size);
             this.Left = this.Settings.IconPosition;
-            int dwWindowStyles = (int)User32.GetWindowLong(this.Handle, User32.GWL_EXSTYLE);
+            int dwWindowStyles = User32.GetWindowLong(this.Handle, User32.GWL_EXSTYLE);
             User32.SetParent(this.Handle, IntPtr.Zero);
             User32.SetWindowLong(this.Handle, User32.GWL_EXSTYLE, (dwWindowStyles | User32.ExtendedWindowStyles.WS_EX_LAYERED));
             this.ExpandDockedIcon();
@@ -1997,7 +1997,7 @@ namespace AlsaLia.Controls
                         {
                             // The value is a function-key number. For example, "3" maps to Keys.F3
                             // (F1 + 2).
-                            ActiveWordsTriggerKey = (Keys)(Keys.F1 + (increaseint - 1));
+                            ActiveWordsTriggerKey = Keys.F1 + (increaseint - 1);
                         }
                     }
                     if (s.StartsWith("Use Space For Words"))

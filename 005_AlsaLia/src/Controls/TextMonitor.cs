@@ -134,7 +134,7 @@ namespace AlsaLia.Controls
 
 			if (showFieldBorder == true)
 			{
-				Color penColor = Color.FromArgb((int)transparency, 194, 194, 229);
+				Color penColor = Color.FromArgb(transparency, 194, 194, 229);
 				int diameter = curveRadius * 2;
 				// Last pixel column and row, so the frame stays inside the client area.
 				int width = this.Width - 1;

@@ -35,7 +35,7 @@ namespace AlsaLia.Common.Menus
             Graphics g = CreateGraphics();
             // Width is 30 plus the text width, with the text part capped at 250, so 30..280.
             // Example: text 100.4 wide gives 130.
-            Width = (int)System.Math.Round((double)(30.0 + System.Math.Min(250, g.MeasureString(Action.Title, font).Width)));
+            Width = (int)System.Math.Round(30.0 + System.Math.Min(250, g.MeasureString(Action.Title, font).Width));
             g.Dispose();
             if (action.IsOwnerDrawn)
             {

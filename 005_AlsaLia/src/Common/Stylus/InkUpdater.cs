@@ -163,7 +163,7 @@ namespace AlsaLia.Common.Stylus
                     {                                                
                         // The new stroke is already in Ink and hits itself, so the dot is kept
                         // only if at least one other stroke lies within the separation distance.
-                        Strokes hitStrokes = this.InkablePanel.Ink.HitTest( new Point(VirtualBounds.Left + VirtualBounds.Width/2, VirtualBounds.Top + VirtualBounds.Height/2), (float)this.InkablePanel.MaximumDotSeperationVirtual);
+                        Strokes hitStrokes = this.InkablePanel.Ink.HitTest( new Point(VirtualBounds.Left + VirtualBounds.Width/2, VirtualBounds.Top + VirtualBounds.Height/2), this.InkablePanel.MaximumDotSeperationVirtual);
                         
                         if (hitStrokes.Count > 1)
                         {                            
