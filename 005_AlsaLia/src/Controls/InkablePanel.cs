@@ -77,12 +77,12 @@ namespace AlsaLia.Controls
             });
             // Gesture recognition is optional. If the recognizer cannot be created, the panel
             // still works without gestures, and it is enabled only after the whole chain is built.
-            GestureRecognizer GestureRecognizer = null;
+            GestureRecognizer gestureRecognizer = null;
             try
             {
-                GestureRecognizer = new GestureRecognizer();
-                GestureRecognizer.EnableGestures(new[] {ApplicationGesture.AllGestures});
-                RealTimeStylus.SyncPluginCollection.Add(GestureRecognizer);
+                gestureRecognizer = new GestureRecognizer();
+                gestureRecognizer.EnableGestures(new[] {ApplicationGesture.AllGestures});
+                RealTimeStylus.SyncPluginCollection.Add(gestureRecognizer);
             }
             catch
             {
@@ -97,7 +97,7 @@ namespace AlsaLia.Controls
             DynamicRenderer = new DynamicRenderer(this);
             RealTimeStylus.SyncPluginCollection.Add(DynamicRenderer);
             DynamicRenderer.Enabled = true;
-            if (GestureRecognizer != null) GestureRecognizer.Enabled = true;
+            if (gestureRecognizer != null) gestureRecognizer.Enabled = true;
         }
 
         public virtual bool RequirePenButtonForGestures
@@ -398,13 +398,13 @@ namespace AlsaLia.Controls
             } catch(Exception ex) {}
         }
 
-        public delegate void sgdel(SystemGestureData data);
+        public delegate void delSystemGesture(SystemGestureData data);
 
         protected virtual void OnStylusDoubleTap(SystemGestureData data)
         {
             if (InvokeRequired)
             {
-                Invoke(new sgdel(OnStylusDoubleTap), new object[] { data });
+                Invoke(new delSystemGesture(OnStylusDoubleTap), new object[] { data });
                 return;
             }
         }
@@ -417,7 +417,7 @@ namespace AlsaLia.Controls
         {
             if (InvokeRequired)
             {
-                Invoke(new sgdel(OnStylusRightTap), new object[] { data });
+                Invoke(new delSystemGesture(OnStylusRightTap), new object[] { data });
                 return;
             }
             // Stylus coordinates are divided by 26 and then passed to OnBeforeContextMenu.
@@ -431,7 +431,7 @@ namespace AlsaLia.Controls
         {
             if (InvokeRequired)
             {
-                Invoke(new sgdel(OnStylusLeftTap), new object[] { data });
+                Invoke(new delSystemGesture(OnStylusLeftTap), new object[] { data });
                 return;
             }
         }
@@ -501,23 +501,23 @@ namespace AlsaLia.Controls
         {
             if (data.CustomDataId == GestureRecognizer.GestureRecognitionDataGuid)
             {
-                var data1 = data.Data as GestureRecognitionData;
-                if (data1 != null && data1.Count > 0)
+                var gestureData = data.Data as GestureRecognitionData;
+                if (gestureData != null && gestureData.Count > 0)
                 {
-                    GestureAlternate x = data1[0];
-                    if (x.Id != ApplicationGesture.NoGesture)
+                    GestureAlternate gesture = gestureData[0];
+                    if (gesture.Id != ApplicationGesture.NoGesture)
                     {
                         // A gesture is acted on if the barrel button is held (Highlighting), if
                         // gestures don't require the button, or if it is a tap or double tap,
                         // which always pass.
                         if (PenMode == PenModes.Highlighting || !RequirePenButtonForGestures ||
-                            x.Id == ApplicationGesture.DoubleTap ||
-                            x.Id == ApplicationGesture.Tap)
+                            gesture.Id == ApplicationGesture.DoubleTap ||
+                            gesture.Id == ApplicationGesture.Tap)
                         {
                             // A tap that follows a right tap deletes the last stroke and returns
                             // early, so OnGesture is not called for it. If LastStroke is already
                             // null, it falls through and nothing happens.
-                            if (x.Id == ApplicationGesture.Tap &&
+                            if (gesture.Id == ApplicationGesture.Tap &&
                             LastSystemGesture == Microsoft.Ink.SystemGesture.RightTap)
                             {
                                 var stroke = LastStroke;
@@ -533,7 +533,7 @@ namespace AlsaLia.Controls
                                     return;
                                 }
                             }
-                            else if (IsValidGesture(x.Id))
+                            else if (IsValidGesture(gesture.Id))
                             {
                                 // For any other valid gesture, the stroke that drew the gesture is
                                 // removed from the ink before the gesture is handled.
@@ -545,7 +545,7 @@ namespace AlsaLia.Controls
                                     Ink.DeleteStroke(stroke);
                                 }
 
-                                OnGesture(x.Id);
+                                OnGesture(gesture.Id);
                             }
 
                         }
@@ -626,11 +626,11 @@ namespace AlsaLia.Controls
 
         public virtual void StylusDown(RealTimeStylus sender, StylusDownData data)
         {
-            var ca_params = data.GetData();
-            StylusDownLocation = new Point(ca_params[0], ca_params[1]);
-            StylusLocation = new Point(ca_params[0], ca_params[1]);
+            var parameters = data.GetData();
+            StylusDownLocation = new Point(parameters[0], parameters[1]);
+            StylusLocation = new Point(parameters[0], parameters[1]);
             // The low four bits of the PacketStatus value are passed on as the button state.
-            OnStylusDown(ca_params[0], ca_params[1], ca_params[data.PacketPropertyCount - 1] & 0xf);
+            OnStylusDown(parameters[0], parameters[1], parameters[data.PacketPropertyCount - 1] & 0xf);
             // Transparency is 0–255: 0 gives opaque writing, 128 gives a half-see-through
             // highlight, and 255 gives an invisible trail for other modes such as erasing.
             if (PenMode == PenModes.Writing)
@@ -657,9 +657,9 @@ namespace AlsaLia.Controls
 
         public virtual void StylusUp(RealTimeStylus sender, StylusUpData data)
         {
-            var ca_params = data.GetData();
-            StylusLocation = new Point(ca_params[0], ca_params[1]);
-             OnStylusUp(ca_params[0], ca_params[1], ca_params[data.PacketPropertyCount - 1] & 0xf);
+            var parameters = data.GetData();
+            StylusLocation = new Point(parameters[0], parameters[1]);
+             OnStylusUp(parameters[0], parameters[1], parameters[data.PacketPropertyCount - 1] & 0xf);
         }
 
         public virtual void SystemGesture(RealTimeStylus sender, SystemGestureData data)

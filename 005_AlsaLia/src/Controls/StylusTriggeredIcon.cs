@@ -1239,8 +1239,7 @@ namespace AlsaLia.Controls
             }
             else if (e.Button == MouseButtons.Left && usingTouch == false) // using mouse, left button
             {
-                RunMenuCommandEventArgs args;
-                args = new RunMenuCommandEventArgs { CmdId = 43 };
+                RunMenuCommandEventArgs args = new RunMenuCommandEventArgs { CmdId = 43 };
                 if (m_RunMenuCommand != null) // allows for no subscribers, will just eat the event
                 {
                     this.m_RunMenuCommand(this, args);
@@ -1836,7 +1835,7 @@ namespace AlsaLia.Controls
             // name.
             uint fileCount = Win32.DragQueryFileW(hDrop, 0xFFFFFFFF, null, 0);
 
-            List<string> list1 = new List<string>();
+            List<string> fileNames = new List<string>();
 
             for (uint i = 0; i < fileCount; i++)
             {
@@ -1854,7 +1853,7 @@ namespace AlsaLia.Controls
                 // convert to a string
                 string s = sb.ToString();
 
-                list1.Add(s);
+                fileNames.Add(s);
 
             }
             // DragFinish releases the drop handle, so every name must be read before this call.
@@ -1867,11 +1866,11 @@ namespace AlsaLia.Controls
             string ActionPath = GetUserPath() + "\\ActionLT.txt";
 
             string TempiAddsPath = GetUserPath() + "\\LT_TempiAdd.ini";
-            string rootDir = string.Format("{0}\\Add Wizard.exe", GetAppRootPath());
+            string addWizardPath = string.Format("{0}\\Add Wizard.exe", GetAppRootPath());
 
-            for (int i = 0; i < list1.Count; i++)
+            for (int i = 0; i < fileNames.Count; i++)
             {
-                string s = list1[i];
+                string s = fileNames[i];
                 // The category is decided in order: folder first, then executable extension, then
                 // .URL, and otherwise the default "2". Extension checks ignore case.
                 string catNumber = "2"; //word, adds {{{Filename}}}\ verb.
@@ -1915,9 +1914,9 @@ namespace AlsaLia.Controls
                 // gives "3_6_" followed by the temp ini path.
                 string commandSignal = string.Format("3_{0}_{1}", catNumber, TempiAddsPath);
 
-                ProcessStartInfo startInfo = new ProcessStartInfo(rootDir, commandSignal);
+                ProcessStartInfo startInfo = new ProcessStartInfo(addWizardPath, commandSignal);
 
-                this.ShowTextMonitor(string.Format("Adding Drag & Drop {0} of {1} files", i + 1, list1.Count), "X");
+                this.ShowTextMonitor(string.Format("Adding Drag & Drop {0} of {1} files", i + 1, fileNames.Count), "X");
                 Process p = Process.Start(startInfo);
 
                 // Messages are handled while the wizard runs, so the icon is not frozen and
@@ -1944,22 +1943,22 @@ namespace AlsaLia.Controls
         {
 
             retryNumber++;
-            string aaa = System.IO.Path.Combine(GetUserPath(), "AWMonitor.ini");
+            string iniPath = System.IO.Path.Combine(GetUserPath(), "AWMonitor.ini");
             try
             {
-                string[] awmon = File.ReadAllLines(aaa);
+                string[] iniLines = File.ReadAllLines(iniPath);
                 DelimiterChars.Clear();
 
-                foreach (string s in awmon)
+                foreach (string s in iniLines)
                 {
                     if (s.StartsWith("Char"))
                     {
-                        string[] list1 = s.Split('=');
-                        if (list1.Length > 0 && String.IsNullOrEmpty(list1[1]) == false)
+                        string[] parsedString = s.Split('=');
+                        if (parsedString.Length > 0 && String.IsNullOrEmpty(parsedString[1]) == false)
                         {
                             // The words space, tab and enter map to their characters. Any other
                             // value uses only its first character.
-                            switch (list1[1])
+                            switch (parsedString[1])
                             {
                                 case "space":
                                     DelimiterChars.Add(' ');
@@ -1971,7 +1970,7 @@ namespace AlsaLia.Controls
                                     DelimiterChars.Add('\n');
                                     break;
                                 default:
-                                    DelimiterChars.Add(list1[1][0]);
+                                    DelimiterChars.Add(parsedString[1][0]);
                                     break;
 
                             }
@@ -1993,11 +1992,11 @@ namespace AlsaLia.Controls
                     {
                         string[] parsedString = s.Split('=');
 
-                        if (Int32.TryParse(parsedString[1], out int increaseint))
+                        if (Int32.TryParse(parsedString[1], out int keyNumber))
                         {
                             // The value is a function-key number. For example, "3" maps to Keys.F3
                             // (F1 + 2).
-                            ActiveWordsTriggerKey = Keys.F1 + (increaseint - 1);
+                            ActiveWordsTriggerKey = Keys.F1 + (keyNumber - 1);
                         }
                     }
                     if (s.StartsWith("Use Space For Words"))
@@ -2043,8 +2042,7 @@ namespace AlsaLia.Controls
         /// </summary>
         private int IsActionPadOpen()
         {
-            IsActionPadOpenEventArgs args;
-            args = new IsActionPadOpenEventArgs { Visible = false };
+            IsActionPadOpenEventArgs args = new IsActionPadOpenEventArgs { Visible = false };
             if (m_IsActionPadOpen != null) // allows for no subscribers, will just eat the event
             {
                 this.m_IsActionPadOpen(this, args);
@@ -2459,8 +2457,7 @@ namespace AlsaLia.Controls
             if (e.ClickedItem.Tag != null)
             {
                 int id = Convert.ToInt32(e.ClickedItem.Tag);
-                RunMenuCommandEventArgs args;
-                args = new RunMenuCommandEventArgs { CmdId = id };
+                RunMenuCommandEventArgs args = new RunMenuCommandEventArgs { CmdId = id };
                 if (m_RunMenuCommand != null) // allows for no subscribers, will just eat the event
                 {
                     this.m_RunMenuCommand(this, args);
@@ -2474,12 +2471,11 @@ namespace AlsaLia.Controls
         /// </summary>
         private void toolStripMenuItem_Click(object sender, EventArgs e)
         {
-            ToolStripDropDownItem tstem = (ToolStripDropDownItem)sender;
-            if (tstem.Tag != null)
+            ToolStripDropDownItem menuItem = (ToolStripDropDownItem)sender;
+            if (menuItem.Tag != null)
             {
-                int id = Convert.ToInt32(tstem.Tag);
-                RunMenuCommandEventArgs args;
-                args = new RunMenuCommandEventArgs { CmdId = id };
+                int id = Convert.ToInt32(menuItem.Tag);
+                RunMenuCommandEventArgs args = new RunMenuCommandEventArgs { CmdId = id };
                 if (m_RunMenuCommand != null) // allows for no subscribers, will just eat the event
                 {
                     this.m_RunMenuCommand(this, args);

@@ -47,10 +47,10 @@ namespace AlsaLia.Input
             }
             else if (ShortcutType == Input.ShortcutType.RunCommand)
             {
-                Shell32.IShellDispatch4 Shell = new Shell32.ShellClass();
+                Shell32.IShellDispatch4 shell = new Shell32.ShellClass();
                 // ShellExecute runs the command through the shell, so documents and links open as
                 // well as programs.
-                Shell.ShellExecute(Command, null, null, null,true);
+                shell.ShellExecute(Command, null, null, null,true);
             }
             else if (ShortcutType == Input.ShortcutType.InsertText)
             {

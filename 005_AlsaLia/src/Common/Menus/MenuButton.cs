@@ -14,10 +14,10 @@ namespace AlsaLia.Common.Menus
         public ModelessMenu ParentMenu;
         Font font = new Font("Verdana", 8.0f);
 
-        public MenuButton(ModelessMenu mm, Action action, int y)
+        public MenuButton(ModelessMenu parentMenu, Action action, int y)
             : base()
         {
-            ParentMenu = mm;
+            ParentMenu = parentMenu;
             Action = action;
             InitializeComponent();
             Height = 20;

@@ -25,9 +25,9 @@ namespace AlsaLia.Common.Stylus
         public System.Collections.Hashtable myPackets = new Hashtable();
         public Stroke LastDotStroke = null;
 
-        public InkUpdater(InkablePanel ip)
+        public InkUpdater(InkablePanel inkablePanel)
         {
-            this.InkablePanel = ip;
+            this.InkablePanel = inkablePanel;
         }
         
         #region IStylusSyncPlugin Members
@@ -47,14 +47,14 @@ namespace AlsaLia.Common.Stylus
         {
             ((ArrayList)(myPackets[data.Stylus.Id])).AddRange(data.GetData());
             
-            _Packets(sender, data);
+            ErasePackets(sender, data);
         }
 
         /// <summary>
         /// In Erasing mode every incoming packet erases at once, through the inverse of the
         /// renderer's object and view transforms.
         /// </summary>
-        public void _Packets(RealTimeStylus sender, PacketsData data)
+        public void ErasePackets(RealTimeStylus sender, PacketsData data)
         {
             if (this.InkablePanel.PenMode == PenModes.Erasing)
             {
