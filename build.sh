@@ -2,7 +2,7 @@
 # Builds every part; "./build.sh test" then runs all the tests on Mono under Xvfb.
 set -euo pipefail
 cd "$(dirname "$0")"
-# The Windows API stand-ins (stubs/native) are native libraries, built first so 005 can ship them.
+# The Windows API stand-ins (stubs/native) are native libraries, built first so AlsaLia can ship them.
 mkdir -p stubs/native/bin
 for lib in user32 gdi32 shell32 kernel32; do
   gcc -shared -fPIC -O2 -Wall -o "stubs/native/bin/lib$lib.so" "stubs/native/$lib.c" $([ $lib = user32 ] && echo -lX11)

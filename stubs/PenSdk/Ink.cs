@@ -1,5 +1,5 @@
 // Stand-in for the Windows Tablet PC pen SDK (namespace Microsoft.Ink): ink, strokes and their
-// rendering, written from what 005 calls. Ink space is HIMETRIC (0.01 mm).
+// rendering, written from what AlsaLia calls. Ink space is HIMETRIC (0.01 mm).
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,5 +1,5 @@
 // Stand-in for the Windows Tablet PC pen SDK (namespace Microsoft.StylusInput): the real-time
-// stylus and its plugins, written from what 005 calls. There is no pen here: a RealTimeStylus made
+// stylus and its plugins, written from what AlsaLia calls. There is no pen here: a RealTimeStylus made
 // with useMouseForInput turns the control's mouse into a stylus named "Mouse"; otherwise it
 // delivers nothing.
 using System;

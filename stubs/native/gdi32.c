@@ -1,4 +1,4 @@
-/* Stand-in for the Windows gdi32 library: the functions 005 imports. Device contexts are plain
+/* Stand-in for the Windows gdi32 library: the functions AlsaLia imports. Device contexts are plain
    handles that remember the object last selected into them. */
 #include <stdint.h>
 #include <stdlib.h>

@@ -1,4 +1,4 @@
-/* Stand-in for the Windows user32 library: the functions 005 imports. There is no Windows window
+/* Stand-in for the Windows user32 library: the functions AlsaLia imports. There is no Windows window
    manager or compositor here, so window calls succeed and do nothing; window longs are kept in a
    table per window and index. SendMessage does the window manager's part of WM_NCLBUTTONDOWN:
    it moves or sizes the X window with the pointer until the left button is released. */
